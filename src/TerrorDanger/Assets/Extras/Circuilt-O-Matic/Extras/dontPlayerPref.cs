@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class dontPlayerPref : MonoBehaviour
+{
+    private void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+        PlayerPrefs.DeleteAll();
+    }
+}
