@@ -26,7 +26,7 @@ public class Quizz_DragDrop : Quizz_Base
     [SerializeField] List<DropHolder> Holders;
     [SerializeField] int HuecosRestantes;
 
-    private protected override void Awake()
+    protected override void Awake()
     {
         AS = GetComponentInParent<AudioSource>();
         foreach (DropHolder Holder in PadreHolders.GetComponentsInChildren<DropHolder>())
@@ -45,7 +45,7 @@ public class Quizz_DragDrop : Quizz_Base
         base.Awake();
     }
 
-    private protected override void OnEnable()
+    protected override void OnEnable()
     {
         for (int i = 0; i < SpawnPoint.Count; i++)
         {

@@ -1,7 +1,6 @@
 using StarterAssets;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityStandardAssets.CrossPlatformInput;
 
 [SelectionBase]
 public class ThrowObject : MonoBehaviour
@@ -96,7 +95,7 @@ public class ThrowObject : MonoBehaviour
 
     void Update()
     {
-        if (PanelInfo.GamePaused)
+        if (MenuController.GamePaused)
             return;
 
 

@@ -51,10 +51,7 @@ public class BasicScorm : MonoBehaviour
     private void OnApplicationQuit()
     {
         // The SCORM communication should finish before the application quits
-        if (scormService.Finish())
         {
-            print("SCORM: Communication terminated");
-
             // The total time of the session in milliseconds is calculated
             int sessionTime = (int)((Time.time - startTime) * 1000f);
 
@@ -77,6 +74,10 @@ public class BasicScorm : MonoBehaviour
                     scormService.SetValue("cmi.suspend_data", "generic test 2004");
                     break;
             }
+        }
+        if (scormService.Finish())
+        {
+            print("SCORM: Communication terminated");
         }
         else
         {

@@ -245,7 +245,7 @@ public class Dialog : MonoBehaviour
             
             NpcText.text = PTO.GetFrase(0);
             yield return new WaitForSeconds(0.1f);
-            yield return new WaitUntil(() => Input.GetButtonDown("Fire1") && !PanelInfo.GamePaused);
+            yield return new WaitUntil(() => Input.GetButtonDown("Fire1") && !MenuController.GamePaused);
 
 
             ActivarEvento(0);

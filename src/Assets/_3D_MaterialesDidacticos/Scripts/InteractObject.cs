@@ -41,7 +41,7 @@ public class InteractObject : MonoBehaviour
 
     void Update()
     {
-        if (PanelInfo.GamePaused)
+        if (MenuController.GamePaused)
         {
             return;
         }

@@ -16,7 +16,7 @@ public class Quizz_OrdenaFrase : Quizz_Base
     int IdActual;
     Button ButActual;
 
-    private protected override void Awake()
+    protected override void Awake()
     {
         is3D = false;
         Botones.Clear();
@@ -34,7 +34,7 @@ public class Quizz_OrdenaFrase : Quizz_Base
         }
         base.Awake();
     }
-    private protected override void OnEnable()
+    protected override void OnEnable()
     {
         foreach (Button but in Botones)
         {
@@ -80,7 +80,7 @@ public class Quizz_OrdenaFrase : Quizz_Base
         }
     }
 
-    private protected override IEnumerator Correcto(bool end)
+    protected override IEnumerator Correcto(bool end)
     {
         if (!IgnoreCheckResp && Controller.CheckResp)
         {
@@ -107,7 +107,7 @@ public class Quizz_OrdenaFrase : Quizz_Base
         }
     }
 
-    private protected override IEnumerator Fallo()
+    protected override IEnumerator Fallo()
     {
         PreguntaInteractiva = false;
         foreach (Button but in Botones)
@@ -145,7 +145,7 @@ public class Quizz_OrdenaFrase : Quizz_Base
         }
     }
 
-    private protected override void ResetPuzzle()
+    protected override void ResetPuzzle()
     {
         IdActual = 0;
         foreach (Button but in Botones)
@@ -157,7 +157,7 @@ public class Quizz_OrdenaFrase : Quizz_Base
         FraseOrdenada.text = "";
         base.ResetPuzzle();
     }
-    private protected override void OnDisable()
+    protected override void OnDisable()
     {
         base.OnDisable();
         IdActual = 0;

@@ -16,7 +16,7 @@ public class Quizz_MultiPregunta : Quizz_Base
     [HideInInspector] public List<UnityEngine.UI.Button> BotonIncorrecto = new();
     UnityEngine.UI.Button ButActual;
 
-    private protected override void OnEnable()
+    protected override void OnEnable()
     {
         foreach (UnityEngine.UI.Button but in Botones)
         {
@@ -26,7 +26,7 @@ public class Quizz_MultiPregunta : Quizz_Base
         base.OnEnable();
     }
 
-    private protected override void Awake()
+    protected override void Awake()
     {
         Botones.Clear();
         Textos.Clear();
@@ -82,7 +82,7 @@ public class Quizz_MultiPregunta : Quizz_Base
         }
     }
 
-    private protected override IEnumerator Correcto(bool end)
+    protected override IEnumerator Correcto(bool end)
     {
         yield return null;
 
@@ -119,7 +119,7 @@ public class Quizz_MultiPregunta : Quizz_Base
         }
         Final();
     }
-    private protected override IEnumerator Fallo()
+    protected override IEnumerator Fallo()
     {
         PreguntaInteractiva = false;
         foreach (UnityEngine.UI.Button but in Botones)
@@ -180,7 +180,7 @@ public class Quizz_MultiPregunta : Quizz_Base
         return false;
     }
 
-    private protected override void OnDisable()
+    protected override void OnDisable()
     {
         base.OnDisable();
         foreach (UnityEngine.UI.Button but in Botones)

@@ -1,4 +1,3 @@
-using Lordario.InteractionSystem;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,7 +7,7 @@ public class Quizz_MultiPregunta3D : Quizz_Base
     public List<RespuestaConecta> Respuestas = new();
     public int RespuestaCorrecta;
 
-    private protected override void OnEnable()
+    protected override void OnEnable()
     {
         foreach (var r in Respuestas)
         {
@@ -18,7 +17,7 @@ public class Quizz_MultiPregunta3D : Quizz_Base
         base.OnEnable();
     }
 
-    private protected override void Awake()
+    protected override void Awake()
     {
         foreach (var r in Respuestas)
         {
@@ -95,7 +94,7 @@ public class Quizz_MultiPregunta3D : Quizz_Base
         }
     }
 
-    private protected override void OnDisable()
+    protected override void OnDisable()
     {
         base.OnDisable();
         foreach (var r in Respuestas)

@@ -15,7 +15,7 @@ public class Quizz_Ordena : Quizz_Base
     int IdActual;
     Button ButActual;
 
-    private protected override void Awake()
+    protected override void Awake()
     {
         is3D = false;
         Botones.Clear();
@@ -33,7 +33,7 @@ public class Quizz_Ordena : Quizz_Base
         }
         base.Awake();
     }
-    private protected override void OnEnable()
+    protected override void OnEnable()
     {
         foreach (Button but in Botones)
         {
@@ -76,7 +76,7 @@ public class Quizz_Ordena : Quizz_Base
         }
     }
 
-    private protected override IEnumerator Correcto(bool end)
+    protected override IEnumerator Correcto(bool end)
     {
         if (!IgnoreCheckResp && Controller.CheckResp)
         {
@@ -102,7 +102,7 @@ public class Quizz_Ordena : Quizz_Base
         }
     }
 
-    private protected override IEnumerator Fallo()
+    protected override IEnumerator Fallo()
     {
         PreguntaInteractiva = false;
         foreach (Button but in Botones)
@@ -140,7 +140,7 @@ public class Quizz_Ordena : Quizz_Base
         }
     }
 
-    private protected override void ResetPuzzle()
+    protected override void ResetPuzzle()
     {
         IdActual = 0;
         foreach (Button but in Botones)
@@ -151,7 +151,7 @@ public class Quizz_Ordena : Quizz_Base
         FraseOrdenada.text = "";
         base.ResetPuzzle();
     }
-    private protected override void OnDisable()
+    protected override void OnDisable()
     {
         base.OnDisable();
         IdActual = 0;

@@ -16,7 +16,7 @@ public class Quizz_Preguntas : Quizz_Base
 
     Button selected;
 
-    private protected override void OnEnable()
+    protected override void OnEnable()
     {
         base.OnEnable();
         foreach(Button but in Botones)
@@ -25,7 +25,7 @@ public class Quizz_Preguntas : Quizz_Base
             but.interactable = true;
         }
     }
-    private protected override void Awake()
+    protected override void Awake()
     {
         is3D = false;
         Botones.Clear();
@@ -73,7 +73,7 @@ public class Quizz_Preguntas : Quizz_Base
         }
         StartCoroutine(Correcto(true));
     }
-    private protected override IEnumerator Correcto(bool end)
+    protected override IEnumerator Correcto(bool end)
     {
         PreguntaInteractiva = false;
         if (!IgnoreCheckResp && Controller.CheckResp)
@@ -96,7 +96,7 @@ public class Quizz_Preguntas : Quizz_Base
         Final();
     }
 
-    private protected override IEnumerator Fallo()
+    protected override IEnumerator Fallo()
     {
         PreguntaInteractiva = false;
         foreach (Button but in Botones)
@@ -134,7 +134,7 @@ public class Quizz_Preguntas : Quizz_Base
         }
     }
 
-    private protected override void ResetPuzzle()
+    protected override void ResetPuzzle()
     {
         foreach (var b in Botones)
         {
@@ -154,7 +154,7 @@ public class Quizz_Preguntas : Quizz_Base
         }
         StartCoroutine(Fallo());
     }
-    private protected override void OnDisable()
+    protected override void OnDisable()
     {
         base.OnDisable();
     }

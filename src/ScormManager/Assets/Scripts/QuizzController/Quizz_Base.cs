@@ -119,7 +119,8 @@ public class Quizz_Base : MonoBehaviour
                 yield return new WaitForSeconds(AciertoClip.length);
             }
             PreguntaInteractiva = true;
-            Final();
+            if (end)
+                Final();
         }
     }
 
@@ -152,6 +153,10 @@ public class Quizz_Base : MonoBehaviour
             if (!ResetMode)
             {
                 Final();
+            }
+            else
+            {
+                ResetPuzzle();
             }
         }
     }
