@@ -24,28 +24,31 @@ var capital = Pregunta<Quizz_Preguntas>("¿Cuál es la capital de Francia?");
 capital.Respuestas.AddRange(new[] { "Madrid", "París", "Roma" });
 capital.RespCorrecta = 1;
 capital.ResetMode = false;
-var botonesCapital = new List<Button> { Boton("", capital.transform), Boton("", capital.transform), Boton("", capital.transform) };
+var panelCapital = Hijo("Respuestas", capital.transform);
+var botonesCapital = new List<Button> { Boton("", panelCapital), Boton("", panelCapital), Boton("", panelCapital) };
 
 var ordena = Pregunta<Quizz_Ordena>("Ordena la frase");
 ordena.FraseOrdenada = Texto("Frase", ordena.transform);
 var palabras = new[] { "El", "gato", "duerme" };
 var botonesOrdena = new List<Button>();
+var panelOrdena = Hijo("Palabras", ordena.transform);
 for (int i = 0; i < palabras.Length; i++)
 {
     ordena.Respuestas.Add(new Quizz_Base.RespuestaID<string> { Respuesta = palabras[i], Id = new List<int> { i } });
-    botonesOrdena.Add(Boton("", ordena.transform));
+    botonesOrdena.Add(Boton("", panelOrdena));
 }
 
 var emergencias = Pregunta<Quizz_InputText>("¿A qué número se llama en una emergencia?");
 emergencias.Respuesta = "112";
 emergencias.TextoRespuesta = Hijo("Campo", emergencias.transform).gameObject.AddComponent<TMP_InputField>();
 var teclas = new Dictionary<string, Button>();
+var teclado = Hijo("Teclado", emergencias.transform);
 foreach (var n in new[] { "1", "2" })
 {
-    teclas[n] = Boton(n, emergencias.transform);
+    teclas[n] = Boton(n, teclado);
     teclas[n].onClick.AddListener(() => emergencias.Boton_Numero(n));
 }
-var comprobar = Boton("Llamar", emergencias.transform);
+var comprobar = Boton("Llamar", teclado);
 comprobar.onClick.AddListener(() => emergencias.Boton_Check(comprobar));
 
 // Juega: Unity despierta la escena y va dando frames

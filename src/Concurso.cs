@@ -471,6 +471,29 @@ public class Concurso : MonoBehaviour
     {
         if (TiempoGeneral) { StopTiempo(); }
 
+        if (Aciertos != Controller.GetAciertos())
+        {
+            Aciertos = Controller.GetAciertos();
+            Puntos += PuntosAcierto;
+            TxtPuntos.text = Puntos.ToString() + "pts.";
+            if (TiempoGeneral) { AciertosTiempo++; }
+        }
+        else if (Fallos != Controller.GetFallos())
+        {
+            Fallos = Controller.GetFallos();
+            if (UsarVidas && !Ruleta.instance) { Vidas--; }
+
+            if (!PuntosRival)
+            {
+                Puntos += PuntosFallo;
+                TxtPuntos.text = Puntos.ToString() + "pts.";
+            }
+            else
+            {
+                TxtRival.text = (int.Parse(TxtRival.text.Replace("pts.", "")) + -PuntosFallo).ToString() + "pts.";
+            }
+        }
+
         if (TiempoGeneral)
         {
             if (AciertosTiempo >= MinAciertos) { FinalBueno.Invoke(); }
@@ -502,27 +525,7 @@ public class Concurso : MonoBehaviour
             }
         }
 
-        if (Aciertos != Controller.GetAciertos())
-        {
-            Aciertos = Controller.GetAciertos();
-            Puntos += PuntosAcierto;
-            TxtPuntos.text = Puntos.ToString() + "pts.";
-        }
-        else if (Fallos != Controller.GetFallos())
-        {
-            Fallos = Controller.GetFallos();
-
-            if (!PuntosRival)
-            {
-                Puntos += PuntosFallo;
-                TxtPuntos.text = Puntos.ToString() + "pts.";
-            }
-            else
-            {
-                TxtRival.text = (int.Parse(TxtRival.text.Replace("pts.", "")) + -PuntosFallo).ToString() + "pts.";
-            }
-        }
-
+        foreach (Animator anim in Anims) { anim.SetTrigger("Final"); }
         gameObject.SetActive(false);
     }
 

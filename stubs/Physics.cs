@@ -105,6 +105,7 @@ namespace UnityEngine
             foreach (var c in Activos())
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if (Solapan(ray.origin, ray.origin, c.Min, c.Max)) continue; // como Unity: no detecta el collider donde empieza el rayo
                 if (Cortar(ray, c.Min, c.Max, out float d) && d <= mejor)
                 {
                     mejor = d; hay = true;

@@ -67,10 +67,11 @@ namespace Scorm
             return true;
         }
 
+        // As the SCORM API's GetValue: an empty string when the element has no value or on error
         public string GetStringValue(string element)
         {
-            if (!Active || element == null) return null;
-            return values.TryGetValue(element, out string v) ? v : null;
+            if (!Active || element == null) return "";
+            return values.TryGetValue(element, out string v) ? v : "";
         }
 
         public bool SetSessionTime(int milliseconds)

@@ -106,7 +106,8 @@ public class Quizz_DragDrop : Quizz_Base
                 if (ReturnClip) { AS.PlayOneShot(ReturnClip); }
             }
 
-            Respawn(Drag.SpawnNum);
+            if (Drop != null) LlenadoIncorrecto(Drag);
+            else Respawn(Drag.SpawnNum);
             Destroy(Drag.parent.gameObject);
         }
     }
@@ -174,6 +175,7 @@ public class Quizz_DragDrop : Quizz_Base
         // RESPAWN
         for (int i = 0; i < SpawnPoint.Count; i++)
         {
+            foreach (Transform Pieza in SpawnPoint[i]) { Destroy(Pieza.gameObject); }
             Respawn(i);
         }
 

@@ -97,7 +97,7 @@ public class Inventory_Manager : MonoBehaviour {
 
     public void EliminarBotonObjeto(Slot slot)
     {
-        Destroy(slot.item[0]);
+        Destroy(slot.item[0].gameObject);
         slot.item.RemoveAt(0);
 
         slot.RemoveAllNull();

@@ -44,8 +44,8 @@ public class Quizz_SopaLetras : Quizz_Base
         if (!PreguntaInteractiva)
             return;
 
-        //Se empieza a seleccionar al pulsar sobre una letra del tablero
-        if (Input.GetButtonDown("Fire1") && LetraBajoPuntero())
+        //Se empieza a seleccionar al pulsar sobre una letra del tablero (Fire1 es el boton izquierdo del raton)
+        if ((Input.GetMouseButtonDown(0) || Input.GetButtonDown("Fire1")) && LetraBajoPuntero())
             ready = true;
 
         if (ready)
@@ -53,7 +53,7 @@ public class Quizz_SopaLetras : Quizz_Base
             Quizz_Letras letra = LetraBajoPuntero();
             current = letra ? letra.gameObject : null;
 
-            if (Input.GetButtonUp("Fire1"))
+            if (Input.GetMouseButtonUp(0) || Input.GetButtonUp("Fire1"))
             {
                 ready = false;
                 current = null;

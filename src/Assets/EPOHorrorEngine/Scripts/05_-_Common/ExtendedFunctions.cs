@@ -106,7 +106,7 @@ public static class ExtendedFunctions
             switch (Mode)
             {
                 case ExtendedFunctions.MovementType.MoveTowards:
-                    transform.position = Vector3.MoveTowards(currentPos, position, t);
+                    transform.position = Vector3.MoveTowards(currentPos, position, t * Vector3.Distance(currentPos, position));
                     break;
                 case ExtendedFunctions.MovementType.Lerp:
                     transform.position = Vector3.Lerp(currentPos, position, t);
@@ -139,7 +139,7 @@ public static class ExtendedFunctions
             switch (Mode)
             {
                 case ExtendedFunctions.MovementType.MoveTowards:
-                    transform.localEulerAngles = Vector3.MoveTowards(currentEul, eulerAngles, t);
+                    transform.localEulerAngles = Vector3.MoveTowards(currentEul, eulerAngles, t * Vector3.Distance(currentEul, eulerAngles));
                     break;
                 case ExtendedFunctions.MovementType.Lerp:
                     transform.localEulerAngles = Vector3.Lerp(currentEul, eulerAngles, t);
@@ -166,7 +166,7 @@ public static class ExtendedFunctions
         multiplier = new Vector3(rot.eulerAngles.x * multiplier.x, rot.eulerAngles.y * multiplier.y,
             rot.eulerAngles.z * multiplier.z);
 
-        self.eulerAngles += multiplier;
+        self.eulerAngles = multiplier;
     }
     public static void LookAt(this Transform self, Transform target, bool AllowX, bool AllowY)
     {
@@ -179,7 +179,7 @@ public static class ExtendedFunctions
         multiplier = new Vector3(rot.eulerAngles.x * multiplier.x, rot.eulerAngles.y * multiplier.y,
             rot.eulerAngles.z * multiplier.z);
 
-        self.eulerAngles += multiplier;
+        self.eulerAngles = multiplier;
     }
     /// <summary>
     /// Get the rotation for it to look at the passed target

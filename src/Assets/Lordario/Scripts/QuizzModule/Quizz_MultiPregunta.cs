@@ -117,7 +117,8 @@ public class Quizz_MultiPregunta : Quizz_Base
             Controller.PlaySound(AciertoClip);
             yield return new WaitForSeconds(AciertoClip.length);
         }
-        Final();
+        if (end)
+            Final();
     }
     protected override IEnumerator Fallo()
     {
@@ -160,6 +161,7 @@ public class Quizz_MultiPregunta : Quizz_Base
                 CambiarColor(but, ColorOriginal);
                 but.interactable = true;
             }
+            PreguntaInteractiva = true;
         }
     }
 

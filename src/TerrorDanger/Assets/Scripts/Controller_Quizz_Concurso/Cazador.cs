@@ -109,7 +109,7 @@ public class Cazador : MonoBehaviour
             concurso.FinalMalo.Invoke();
             concurso.gameObject.SetActive(false);
         }
-        else if(PosPlayer >= Casillas.Count)
+        else if(PosPlayer >= Casillas.Count - 1)
         {
             concurso.FinalBueno.Invoke();
             concurso.gameObject.SetActive(false);

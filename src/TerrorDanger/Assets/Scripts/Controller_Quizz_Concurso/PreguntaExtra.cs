@@ -9,7 +9,7 @@ public class PreguntaExtra : MonoBehaviour
 
     Quizz_Base QuizExtra;
 
-    private void Start()
+    private void Awake()
     {
         Controller = GetComponent<Quizz_Controller>();
         ConcursoController = GetComponent<Concurso>();
