@@ -138,66 +138,18 @@ public class Quizz_AtrapaUnivercoins : Quizz_Base
 
     protected override IEnumerator Correcto(bool end)
     {
-        if (end)
-            PreguntaContestada = true;
-        PreguntaInteractiva = false;
-
-        if (!IgnoreCheckResp && Controller.CheckResp)
-        {
-            Controller.PlaySound(Controller.CheckResp);
-            yield return new WaitForSeconds(Controller.CheckResp.length);
-        }
         ColorearResultado();
         if (BotonCheck)
             CambiarColor(BotonCheck, ColorAcierto);
-
-        if (ConcursoController)
-            ConcursoController.AnimAcierto();
-        EventoAcierto?.Invoke();
-        if (end)
-            Controller?.Acierto();
-
-        if (AciertoClip)
-        {
-            Controller.PlaySound(AciertoClip);
-            yield return new WaitForSeconds(AciertoClip.length);
-        }
-        Final();
+        yield return base.Correcto(end);
     }
 
     protected override IEnumerator Fallo()
     {
-        PreguntaInteractiva = false;
-
-        if (!IgnoreCheckResp && Controller.CheckResp)
-        {
-            Controller.PlaySound(Controller.CheckResp);
-            yield return new WaitForSeconds(Controller.CheckResp.length);
-        }
         ColorearResultado();
         if (BotonCheck)
             CambiarColor(BotonCheck, ColorFallo);
-
-        if (ConcursoController)
-            ConcursoController.AnimFallo();
-        EventoFallo?.Invoke();
-        Controller.Fallo();
-
-        if (FalloClip)
-        {
-            Controller.PlaySound(FalloClip);
-            yield return new WaitForSeconds(FalloClip.length);
-        }
-
-        if (!ResetMode)
-        {
-            PreguntaContestada = true;
-            Final();
-        }
-        else
-        {
-            ResetPuzzle();
-        }
+        yield return base.Fallo();
     }
 
     protected override void ResetPuzzle()
