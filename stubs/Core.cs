@@ -7,9 +7,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
-    public enum Space { World, Self }
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public class Object
     {
@@ -17,7 +14,6 @@ namespace UnityEngine
         internal int id = ++siguienteId;
         internal bool destroyed;
         string nombre = "";
-        public HideFlags hideFlags;
 
         public virtual string name { get => nombre; set => nombre = value; }
         public int GetInstanceID() => id;
@@ -109,7 +105,6 @@ namespace UnityEngine
         public T GetComponent<T>() => comps.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
         public Component GetComponent(Type t) => comps.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c));
         public T[] GetComponents<T>() => comps.Where(c => !c.destroyed).OfType<T>().ToArray();
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
             => Host.Arbol(this, includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
@@ -122,15 +117,8 @@ namespace UnityEngine
             return lista.ToArray();
         }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var mb in GetComponents<MonoBehaviour>()) Host.Llamar(mb, methodName, value == null ? null : new[] { value });
-        }
-
         public static GameObject Find(string name) => Host.Todos(false).FirstOrDefault(g => g.name == name);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject FindWithTag(string tag) => Host.Todos(false).FirstOrDefault(g => g.tag == tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Host.Todos(false).Where(g => g.tag == tag).ToArray();
+        public static GameObject FindGameObjectWithTag(string tag) => Host.Todos(false).FirstOrDefault(g => g.tag == tag);
     }
 
     public class Component : Object
@@ -144,13 +132,10 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type t) => gameObject.GetComponent(t);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => gameObject.GetComponentInParent<T>(includeInactive);
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => gameObject.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-            => gameObject.SendMessage(methodName, value, options);
 
         // Lo que el motor hace cada frame con sus propios componentes (Animator…)
         internal virtual void MotorUpdate() { }
@@ -186,11 +171,8 @@ namespace UnityEngine
         public void StopAllCoroutines() => Host.PararCorrutinas(this, c => true);
 
         public void Invoke(string methodName, float time) => Host.invocaciones.Add(new Host.Invocacion(this, methodName, time, -1));
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-            => Host.invocaciones.Add(new Host.Invocacion(this, methodName, time, repeatRate));
         public void CancelInvoke() => Host.invocaciones.RemoveAll(i => i.mb == this);
         public void CancelInvoke(string methodName) => Host.invocaciones.RemoveAll(i => i.mb == this && i.metodo == methodName);
-        public bool IsInvoking(string methodName) => Host.invocaciones.Any(i => i.mb == this && i.metodo == methodName);
     }
 
     public class Transform : Component, IEnumerable
@@ -202,25 +184,15 @@ namespace UnityEngine
         Vector3 escalaLocal = Vector3.one;
 
         public Transform parent { get => padre; set => SetParent(value, true); }
-        public Transform root => padre is null ? this : padre.root;
+        internal Transform root => padre is null ? this : padre.root;
         public int childCount => hijos.Count;
         public Transform GetChild(int index) => hijos[index];
         public IEnumerator GetEnumerator() => hijos.ToList().GetEnumerator();
-        public int GetSiblingIndex() => padre is null ? Host.raices.IndexOf(gameObject) : padre.hijos.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if (padre is null) { Host.raices.Remove(gameObject); Host.raices.Insert(Math.Min(index, Host.raices.Count), gameObject); return; }
             padre.hijos.Remove(this);
             padre.hijos.Insert(Math.Max(0, Math.Min(index, padre.hijos.Count)), this);
-        }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.padre) if (t == p) return true; return false; }
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (var parte in n.Split('/')) { t = t?.hijos.FirstOrDefault(h => h.name == parte); }
-            return t;
         }
 
         public void SetParent(Transform p, bool worldPositionStays = true)
@@ -272,22 +244,7 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(rotLocal) * (local - posLocal);
             return new Vector3(v.x / escalaLocal.x, v.y / escalaLocal.y, v.z / escalaLocal.z);
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-
-        public void Translate(Vector3 v, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? rotation * v : v;
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.Euler(eulers);
-            else rotation = Quaternion.Euler(eulers) * rotation;
-        }
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-        {
-            if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
+        public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
         public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);

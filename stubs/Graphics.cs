@@ -44,7 +44,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         Material[] mats = { new Material() };
-        public Material sharedMaterial { get => mats[0]; set => mats[0] = value; }
         public Material material { get => mats[0]; set => mats[0] = value; }
         public Material[] materials { get => mats.ToArray(); set => mats = value.ToArray(); }
     }
@@ -75,14 +74,13 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public AudioMixerGroup outputAudioMixerGroup;
-        public float volume = 1, pitch = 1;
-        public bool loop, mute, playOnAwake = true;
+        public bool playOnAwake = true;
         float inicio = -1, finUnaVez = -1;
 
-        public bool isPlaying => isActiveAndEnabled && (Time.time < finUnaVez || (inicio >= 0 && clip && (loop || Time.time < inicio + clip.length)));
+        public bool isPlaying => isActiveAndEnabled && (Time.time < finUnaVez || (inicio >= 0 && clip && Time.time < inicio + clip.length));
         public float time
         {
-            get => inicio >= 0 && clip ? (loop ? Mathf.Repeat(Time.time - inicio, clip.length) : Mathf.Min(Time.time - inicio, clip.length)) : 0;
+            get => inicio >= 0 && clip ? Mathf.Min(Time.time - inicio, clip.length) : 0;
             set { if (inicio >= 0) inicio = Time.time - value; }
         }
         public void Play() { if (isActiveAndEnabled) inicio = Time.time; }
@@ -95,8 +93,6 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string nombre;
-        public float length { get; internal set; }
-        public float normalizedTime { get; internal set; }
         public bool IsName(string name) => nombre == name;
     }
     public struct AnimatorClipInfo
@@ -125,7 +121,7 @@ namespace UnityEngine
             => estados.Add(new Estado { nombre = name, clip = new AnimationClip { name = name, length = length }, smb = behaviours.ToList() });
 
         AnimatorStateInfo Info => actual == null ? default
-            : new AnimatorStateInfo { nombre = actual.nombre, length = actual.clip.length, normalizedTime = (Time.time - inicio) / actual.clip.length };
+            : new AnimatorStateInfo { nombre = actual.nombre };
 
         public void Play(string stateName, int layer = -1)
         {
@@ -138,9 +134,6 @@ namespace UnityEngine
         // Un disparador sin transición definida lleva al estado del mismo nombre, si lo hay
         public void SetTrigger(string name) => Play(name);
         public void SetInteger(string name, int value) => parametros[name] = value;
-        public int GetInteger(string name) => parametros.TryGetValue(name, out var v) ? (int)v : 0;
-        public void SetBool(string name, bool value) => parametros[name] = value;
-        public bool GetBool(string name) => parametros.TryGetValue(name, out var v) && (bool)v;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Info;
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
             => actual == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = actual.clip } };

@@ -16,7 +16,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time, deltaTime, unscaledTime, unscaledDeltaTime, realtimeSinceStartup, timeScale = 1f;
+        public static float time, deltaTime, unscaledDeltaTime, realtimeSinceStartup, timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
         public static int frameCount;
     }
@@ -46,7 +46,7 @@ namespace UnityEngine
         {
             foreach (var g in raices.ToList()) Marcar(g);
             raices.Clear(); corrutinas.Clear(); invocaciones.Clear(); destrucciones.Clear(); Errores.Clear();
-            Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0;
+            Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0;
             Time.timeScale = 1; Time.fixedDeltaTime = 0.02f; Time.frameCount = 0; acumFijo = 0;
             Input.Reiniciar(); Physics.Reiniciar(); EventSystem.current = null; Cursor.lockState = CursorLockMode.None; Cursor.visible = true;
             SceneManager.Reiniciar(); Application.Reiniciar();
@@ -73,7 +73,7 @@ namespace UnityEngine
         {
             Play();
             Time.frameCount++;
-            Time.unscaledDeltaTime = dt; Time.unscaledTime += dt; Time.realtimeSinceStartup += dt;
+            Time.unscaledDeltaTime = dt; Time.realtimeSinceStartup += dt;
             Time.deltaTime = dt * Time.timeScale; Time.time += Time.deltaTime;
             Input.EmpezarFrame();
             foreach (var b in Comportamientos()) if (!b.iniciado && b.activado) { b.iniciado = true; Llamar(b, "Start"); }

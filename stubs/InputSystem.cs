@@ -19,9 +19,7 @@ namespace UnityEngine.InputSystem
         internal int framePulsado = -1, frameSoltado = -1;
         public string name { get; internal set; }
         public T ReadValue<T>() => valor is T t ? t : default;
-        public bool IsPressed() => InputValue.Accionado(valor);
         public bool WasPerformedThisFrame() => framePulsado == Time.frameCount;
-        public bool WasPressedThisFrame() => framePulsado == Time.frameCount;
         public bool WasReleasedThisFrame() => frameSoltado == Time.frameCount;
     }
 

@@ -22,16 +22,12 @@ namespace UnityEngine
         static readonly List<Action> pendientes = new List<Action>();
         public static Vector3 mousePosition;
 
-        public static bool GetKey(KeyCode k) => pulsadas.Contains(k);
         public static bool GetKeyDown(KeyCode k) => bajadas.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => subidas.Contains(k);
         public static bool GetButtonDown(string name) => botonesBajados.Contains(name);
         public static bool GetButtonUp(string name) => botonesSubidos.Contains(name);
-        public static bool GetMouseButton(int b) => GetKey(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonDown(int b) => GetKeyDown(KeyCode.Mouse0 + b);
-        public static bool GetMouseButtonUp(int b) => GetKeyUp(KeyCode.Mouse0 + b);
+        public static bool GetMouseButtonUp(int b) => subidas.Contains(KeyCode.Mouse0 + b);
         public static bool anyKeyDown => bajadas.Count > 0 || botonesBajados.Count > 0;
-        public static bool anyKey => pulsadas.Count > 0;
 
         // Lo que el host da para el frame siguiente
         internal static void Pendiente(Action a) => pendientes.Add(a);
@@ -79,24 +75,15 @@ namespace UnityEngine
         static readonly Dictionary<string, object> datos = new Dictionary<string, object>();
         public static void SetInt(string key, int value) => datos[key] = value;
         public static int GetInt(string key, int defaultValue = 0) => datos.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static void SetFloat(string key, float value) => datos[key] = value;
-        public static float GetFloat(string key, float defaultValue = 0) => datos.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static void SetString(string key, string value) => datos[key] = value;
-        public static string GetString(string key, string defaultValue = "") => datos.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => datos.ContainsKey(key);
-        public static void DeleteKey(string key) => datos.Remove(key);
         public static void DeleteAll() => datos.Clear();
-        public static void Save() { }
     }
 
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-        public static void LogException(Exception e) => Host.Registrar(e);
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0) { }
     }
 
     [Serializable]
@@ -108,8 +95,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) => m.mascara;
         public static implicit operator LayerMask(int i) => new LayerMask { mascara = i };
         public static int NameToLayer(string layerName) => Array.IndexOf(nombres, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < nombres.Length ? nombres[layer] : "";
-        public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(i => i >= 0).Aggregate(0, (m, i) => m | 1 << i);
     }
 
     // Atributos del inspector: no hacen nada fuera del editor

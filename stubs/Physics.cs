@@ -30,9 +30,6 @@ namespace UnityEngine
         internal override Vector3 Centro => center;
         internal override Vector3 Tamano => size;
     }
-    public class SphereCollider : Collider { }
-    public class CapsuleCollider : Collider { }
-    public class MeshCollider : Collider { }
 
     public class Rigidbody : Component
     {
@@ -71,8 +68,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
         public Transform transform => collider ? collider.transform : null;
         public Rigidbody rigidbody => collider ? collider.attachedRigidbody : null;
     }
@@ -109,7 +104,7 @@ namespace UnityEngine
                 if (Cortar(ray, c.Min, c.Max, out float d) && d <= mejor)
                 {
                     mejor = d; hay = true;
-                    hitInfo = new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction * d };
+                    hitInfo = new RaycastHit { collider = c };
                 }
             }
             return hay;

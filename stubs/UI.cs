@@ -76,7 +76,6 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1;
     }
     public class Text : Graphic
     {
@@ -99,10 +98,6 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
         public ColorBlock colors = ColorBlock.defaultColorBlock;
-        public Graphic targetGraphic;
-        public Image image => targetGraphic as Image ?? GetComponent<Image>();
-        public bool IsInteractable() => interactable;
-        public void Select() { if (EventSystem.current) EventSystem.current.SetSelectedGameObject(gameObject); }
     }
 
     public class Button : Selectable, IPointerClickHandler

@@ -269,7 +269,7 @@ public class ComunTests : Prueba
         var v = new Vector3(1, 2, 3);
         Assert.Equal(new Vector3(7, 8, 9), v.SetX(7).SetY(8).SetZ(9));
         Assert.Equal(new Vector3(2, 4, 6), v.AddX(1).AddY(2).AddZ(3));
-        LayerMask capas = LayerMask.GetMask("Player", "Item");
+        LayerMask capas = 1 << LayerMask.NameToLayer("Player") | 1 << LayerMask.NameToLayer("Item");
         Assert.True(capas.MaskContains(LayerMask.NameToLayer("Item")));
         Assert.False(capas.MaskContains(0));
         Assert.Equal(new Color(0x13 / 255f, 0x4C / 255f, 0x8F / 255f), Color.white.U_MainBlue());

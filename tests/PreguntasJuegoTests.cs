@@ -222,7 +222,7 @@ public class PreguntasJuegoTests : Prueba
             pieza.GetComponent<Dragable>().Tipo = t;
             pieza.GetComponent<Dragable>().Elastico = elastico;
             if (elastico) pieza.transform.SetParent(new GameObject("Muelle").transform, false);
-            q.Prefabs.Add(Host.Prefab(pieza.transform.root.gameObject));
+            q.Prefabs.Add(Host.Prefab(elastico ? pieza.transform.parent.gameObject : pieza));
             sp[t] = Hijo(q, "Spawn", new Vector3(2 * t - 1, 0.6f, 3)).transform;
             q.SpawnPoint.Add(sp[t]);
             var go = Hijo(q.PadreHolders, "Holder", new Vector3(2 * t - 1, 2.6f, 3), typeof(MeshRenderer), typeof(BoxCollider), typeof(DropHolder));
