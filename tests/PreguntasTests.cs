@@ -303,6 +303,8 @@ public class PreguntasTests : Prueba
 
         p.TextoRespuesta.text = "joder, sos";
         Assert.Equal("*****, sos", p.TextoRespuesta.text);
+        Assert.Equal("**** ****** joderse", SwearWordsFilter.ReplaceBadWords("puta MIERDA joderse", SwearWordsFilter.BadWords, out int palabrotas));
+        Assert.Equal(2, palabrotas);
         Clic(borrar);
         Assert.Equal("", p.TextoRespuesta.text);
 
