@@ -16,7 +16,6 @@ namespace UnityEngine
         string nombre = "";
 
         public virtual string name { get => nombre; set => nombre = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         static bool EsNulo(Object o) => o is null || o.destroyed;
@@ -170,7 +169,7 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) => Host.PararCorrutinas(this, c => c.metodo == methodName);
         public void StopAllCoroutines() => Host.PararCorrutinas(this, c => true);
 
-        public void Invoke(string methodName, float time) => Host.invocaciones.Add(new Host.Invocacion(this, methodName, time, -1));
+        public void Invoke(string methodName, float time) => Host.invocaciones.Add(new Host.Invocacion(this, methodName, time));
         public void CancelInvoke() => Host.invocaciones.RemoveAll(i => i.mb == this);
         public void CancelInvoke(string methodName) => Host.invocaciones.RemoveAll(i => i.mb == this && i.metodo == methodName);
     }

@@ -37,8 +37,8 @@ namespace UnityEngine
 
         internal sealed class Invocacion
         {
-            public MonoBehaviour mb; public string metodo; public float t, repetir; public int frame;
-            public Invocacion(MonoBehaviour m, string n, float tiempo, float rep) { mb = m; metodo = n; t = Time.time + tiempo; repetir = rep; frame = Time.frameCount; }
+            public MonoBehaviour mb; public string metodo; public float t; public int frame;
+            public Invocacion(MonoBehaviour m, string n, float tiempo) { mb = m; metodo = n; t = Time.time + tiempo; frame = Time.frameCount; }
         }
 
         /// <summary>Empieza una escena vacía: lo que se cree hasta Play() o el primer Step() es la escena cargada.</summary>
@@ -90,8 +90,8 @@ namespace UnityEngine
             foreach (var inv in invocaciones.ToList())
             {
                 if (inv.frame >= Time.frameCount || Time.time < inv.t) continue;
-                if (!inv.mb) { invocaciones.Remove(inv); continue; }
-                if (inv.repetir > 0) inv.t += inv.repetir; else invocaciones.Remove(inv);
+                invocaciones.Remove(inv);
+                if (!inv.mb) continue;
                 Llamar(inv.mb, inv.metodo);
             }
             foreach (var c in corrutinas.ToList())
