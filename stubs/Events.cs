@@ -17,11 +17,12 @@ namespace UnityEngine.Events
         protected void Quitar(Delegate d) => llamadas.Remove(d);
         public void RemoveAllListeners() => llamadas.Clear();
         protected IEnumerable<Delegate> Llamadas => llamadas.ToList();
-        // Copia para Instantiate: lleva las llamadas, como las llamadas persistentes de una escena
-        internal UnityEventBase Copia()
+        // Copia para Instantiate: lleva las llamadas, como las llamadas persistentes de una escena, y las que van
+        // a un objeto o componente de la jerarquía copiada van a su copia
+        internal UnityEventBase Copia(Func<Object, object> copia)
         {
             var c = (UnityEventBase)MemberwiseClone();
-            c.llamadas = llamadas.ToList();
+            c.llamadas = llamadas.Select(d => d.Target is Object o ? Delegate.CreateDelegate(d.GetType(), copia(o), d.Method) : d).ToList();
             return c;
         }
     }

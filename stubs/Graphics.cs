@@ -36,6 +36,7 @@ namespace UnityEngine
     public class Material : Object
     {
         public Color color = Color.white;
+        internal Renderer duenno; // El renderer del que es copia propia
         public Material() { }
         public Material(Material source) { color = source.color; name = source.name; }
     }
@@ -44,8 +45,14 @@ namespace UnityEngine
     {
         public bool enabled = true;
         Material[] mats = { new Material() };
-        public Material material { get => mats[0]; set => mats[0] = value; }
-        public Material[] materials { get => mats.ToArray(); set => mats = value.ToArray(); }
+        // Como Unity: al pedirlos por primera vez, el renderer se queda con su propia copia de cada material
+        Material[] Propios()
+        {
+            for (int i = 0; i < mats.Length; i++) if (mats[i] && mats[i].duenno != this) mats[i] = new Material(mats[i]) { duenno = this };
+            return mats;
+        }
+        public Material material { get => Propios()[0]; set => mats[0] = value; }
+        public Material[] materials { get => Propios().ToArray(); set => mats = value.ToArray(); }
     }
     public class MeshRenderer : Renderer { }
 

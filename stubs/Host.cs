@@ -439,7 +439,7 @@ namespace UnityEngine
                 foreach (var x in lista) copia.Add(Copiar(x, mapa));
                 return copia;
             }
-            if (v is UnityEventBase ev) return ev.Copia();
+            if (v is UnityEventBase ev) return ev.Copia(o => Copiar(o, mapa));
             if (t.IsDefined(typeof(SerializableAttribute), false) && !t.IsValueType || (t.IsValueType && !t.IsPrimitive && t.Namespace != "UnityEngine"))
             {
                 var copia = t.IsValueType ? v : Activator.CreateInstance(t, true);

@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics, kept plain: every collider is an axis-aligned box (a BoxCollider's center and
 // size, other colliders a unit box), rigidbodies move by their velocity and gravity, and trigger and collision
-// messages are sent when two enabled colliders begin, keep or stop overlapping. Own code after Unity's docs.
+// messages are sent when two enabled colliders, one of them with a Rigidbody, begin, keep or stop overlapping.
+// Own code after Unity's docs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -171,6 +172,7 @@ namespace UnityEngine
 
         static void Enviar((Collider a, Collider b) p, string fase)
         {
+            if (!p.a.attachedRigidbody && !p.b.attachedRigidbody) return; // como Unity: sin Rigidbody en ninguno no hay mensajes
             if (p.a.isTrigger || p.b.isTrigger)
             {
                 foreach (var mb in p.a.GetComponents<MonoBehaviour>()) Host.Llamar(mb, "OnTrigger" + fase, new object[] { p.b });

@@ -28,9 +28,7 @@ public class ComunTests : Prueba
         var girada = Escena.Objeto("Girada").AddComponent<FaceCamera>();
         girada.Invertir = true;
         var diana = Escena.Objeto("Diana").transform;
-        diana.position = new Vector3(5, 0, 0);
-        var mira = Escena.Objeto("Mira").AddComponent<LookAt>();
-        mira.Target = diana;
+        var mira = Escena.Objeto("Mira").AddComponent<LookAt>(); // aún sin Target: no hace nada
         var jugador = Escena.Objeto("Jugador");
         var icono = Escena.Objeto("Icono", jugador.transform, typeof(MapIcon));
         icono.transform.localPosition = new Vector3(1, 5, 1);
@@ -42,8 +40,9 @@ public class ComunTests : Prueba
         Cerca(aCamara, cara.transform.forward);
         Cerca(Vector3.forward, plana.transform.forward);
         Cerca(-aCamara, girada.transform.forward);
-        Cerca(Vector3.right, mira.transform.forward);
+        Cerca(Vector3.forward, mira.transform.forward);
         diana.position = new Vector3(0, 0, -5);
+        mira.Target = diana;
         jugador.transform.position = new Vector3(3, 0, 3);
         jugador.transform.rotation = Quaternion.Euler(0, 90, 0);
         Host.Step();
@@ -219,8 +218,9 @@ public class ComunTests : Prueba
         bomba.SetActive(false);
         PlayerPrefs.SetInt("Puntos", 5);
         var prefs = Escena.Objeto("Prefs", null, typeof(dontPlayerPref));
-        var flecha = Escena.Objeto("Flecha", null, typeof(BoxCollider));
+        var flecha = Escena.Objeto("Flecha", null, typeof(BoxCollider), typeof(Rigidbody));
         flecha.GetComponent<BoxCollider>().isTrigger = true;
+        flecha.GetComponent<Rigidbody>().isKinematic = true;
         var toca = flecha.AddComponent<FlechaToca>();
         var comodin = Escena.Objeto("Comodin", null, typeof(BoxCollider));
         comodin.tag = "Comodin";

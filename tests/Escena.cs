@@ -74,14 +74,15 @@ public static class Escena
     }
 
     /// <summary>El jugador: "FPSController" con etiqueta Player, PlayerInput, StarterAssetsInputs,
-    /// FirstPersonController y una cámara principal con AudioSource.</summary>
+    /// un Rigidbody cinemático, FirstPersonController y una cámara principal con AudioSource.</summary>
     public static FirstPersonController Jugador(Vector3 posicion = default)
     {
-        var go = Objeto("FPSController", null, typeof(PlayerInput), typeof(StarterAssetsInputs), typeof(BoxCollider));
+        var go = Objeto("FPSController", null, typeof(PlayerInput), typeof(StarterAssetsInputs), typeof(BoxCollider), typeof(Rigidbody));
         go.tag = "Player";
         go.layer = LayerMask.NameToLayer("Player");
         go.transform.position = posicion;
         go.GetComponent<BoxCollider>().size = new Vector3(1, 2, 1);
+        go.GetComponent<Rigidbody>().isKinematic = true;
         var cam = Objeto("MainCamera", go.transform, typeof(Camera), typeof(AudioSource));
         cam.tag = "MainCamera";
         cam.transform.localPosition = new Vector3(0, 0.6f, 0);

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -57,7 +58,6 @@ public class MundoTests : Prueba
         Escena.Jugador();
         var io = Caja("Palanca", new Vector3(0, 0.6f, 4), 1).AddComponent<InteractObject>();
         var n = Contar(io.EventoInteraccion);
-        Cursor.lockState = CursorLockMode.Locked;
         Host.Action("Use", true); // mantenido: use solo dura un frame
         Host.Step(5);
         Assert.Equal(1, n[0]);
@@ -71,11 +71,8 @@ public class MundoTests : Prueba
         Host.Action("Look", Vector2.zero);
         Host.PressAction("Use");
         Host.Step(2);
-        Host.Click(io.gameObject);
+        Host.Click(io.gameObject); // no es un botón 3D de una pregunta
         Assert.Equal(1, n[0]);
-        io.EsButton3D = true;
-        Host.Click(io.gameObject);
-        Assert.Equal(2, n[0]);
     }
 
     [Fact]
@@ -118,14 +115,14 @@ public class MundoTests : Prueba
     [Fact]
     public void ThrowObjectConDragableSigueAlPuntero()
     {
-        Escena.Jugador();
+        var fps = Escena.Jugador();
         var go = Caja("Pieza", new Vector3(0, 0.6f, 2), 0.5f, typeof(Rigidbody));
         go.GetComponent<Rigidbody>().isKinematic = true;
         go.AddComponent<ThrowObject>();
         go.AddComponent<Dragable>();
-        Cursor.lockState = CursorLockMode.Confined;
         Host.Action("MoveMouse", new Vector2(960, 540));
         Host.Step();
+        fps.enabled = false; // como lo deja una pregunta en pantalla (Quizz_Base)
         Host.Action("Use", true);
         Host.Step();
         Host.Action("MoveMouse", new Vector2(1200, 540));
@@ -164,7 +161,7 @@ public class MundoTests : Prueba
         var v = Escena.Objeto("Coche").AddComponent<Vehicle>();
         v.PointIn = Punto(3, 0, 0);
         v.PointOut = Punto(3, 0, -2);
-        v.LookAtPoint = Punto(3, 0, 10);
+        v.LookAtPoint = Punto(3, 2, 10); // más alto: el jugador queda inclinado al mirarlo
         v.VelocidadTransicion = 50; // 1 m por frame
         v.PuedeRotarCamara = true;
         var lim = v.gameObject.AddComponent<LimitarRotacion>();
@@ -195,6 +192,11 @@ public class MundoTests : Prueba
         Host.Step(5);
         Assert.True(fps.enabled && !lim.enabled);
         Assert.NotEqual(45, fps.transform.eulerAngles.y, 0);
+        Host.Action("Look", Vector2.zero);
+        Host.Action("Move", new Vector2(0, 1));
+        Host.Advance(0.5f);
+        Assert.Equal(2, (fps.transform.position - v.PointOut.position).magnitude, 2);
+        Assert.Equal(0, fps.transform.position.y, 3); // anda sobre el suelo
     }
 
     static PlayerTalkOptions Frase(bool npc, string f0, string f1, int n0, int n1) => new PlayerTalkOptions
@@ -223,7 +225,6 @@ public class MundoTests : Prueba
         var leida = Contar(d.ListPTO[0].Event0);
         var si = Contar(d.ListPTO[1].Event0);
         var no = Contar(d.ListPTO[1].Event1);
-        Cursor.lockState = CursorLockMode.Locked;
         Host.Step();
         Assert.False(texto.gameObject.activeInHierarchy || panel.gameObject.activeSelf);
         Host.PressAction("Use");
@@ -327,11 +328,15 @@ public class MundoTests : Prueba
         fps.gameObject.AddComponent<Inventory>();
         var s = Inventario(false);
         var caja = Cosa(3, Item.ItemKind.Prop, false);
+        caja.gameObject.AddComponent<InteractObject>().EventoInteraccion.AddListener(caja.CatchItem);
         Host.Step(2);
         var inv = s[0].Inv.gameObject;
         Assert.False(inv.activeSelf); // se cierra al empezar
         Assert.True(caja.gameObject.activeSelf); // no se recoge al tocarla
-        caja.CatchItem();
+        caja.transform.position = new Vector3(0, 0.6f, 2);
+        Host.PressAction("Use");
+        Host.Step(2);
+        Assert.False(caja.gameObject.activeSelf);
         Host.PressKey(KeyCode.I);
         Host.Step();
         Host.Action("Look", new Vector2(90, 0));
@@ -347,6 +352,14 @@ public class MundoTests : Prueba
         Host.Step(2);
         Assert.False(inv.activeSelf);
         Assert.Equal(90, fps.transform.eulerAngles.y, 2);
+        Host.Action("Look", new Vector2(-90, 0)); // se recoge la copia mirándola
+        Host.Step();
+        Host.Action("Look", Vector2.zero);
+        Host.PressAction("Use");
+        Host.Step(2);
+        Assert.False(copia.activeSelf);
+        Assert.Equal("x2", Pila(s[0]));
+        Assert.Equal(2, s[0].item.Distinct().Count());
     }
 
     [Fact]
@@ -466,7 +479,8 @@ public class MundoTests : Prueba
         var hurt = Caja("Pinchos", new Vector3(20, 0, 0), 2, typeof(TriggerHurt));
         hurt.GetComponent<BoxCollider>().isTrigger = true;
         var to = Caja("Caja", new Vector3(20, 2, 0), 0.5f, typeof(Rigidbody), typeof(ThrowObject));
-        var roca = Caja("Roca", new Vector3(20, 0, 0), 0.5f);
+        var roca = Caja("Roca", new Vector3(20, 0, 0), 0.5f, typeof(Rigidbody));
+        var suelo = Caja("Suelo", new Vector3(20, -1.5f, 0), 2); // estático: el trigger estático no lo toca
         Host.Step(2);
         Assert.Equal((1, 0), (entra[0], sale[0])); // al habilitarse
         fps.transform.position = te.transform.position;
@@ -481,6 +495,7 @@ public class MundoTests : Prueba
 
         Host.Advance(1);
         Assert.False(roca);
+        Assert.True(suelo);
         Assert.Equal(new Vector3(20, 2, 0), to.transform.position);
         Assert.True(to.GetComponent<Rigidbody>().isKinematic);
         fps.transform.position = hurt.transform.position;

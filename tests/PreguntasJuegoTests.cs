@@ -238,7 +238,6 @@ public class PreguntasJuegoTests : Prueba
     static void Llevar(Transform de, Transform a)
     {
         var cam = Camera.main;
-        Cursor.lockState = CursorLockMode.Confined;
         Host.Action("MoveMouse", (Vector2)cam.WorldToScreenPoint(de.position));
         Host.Action("Use", true);
         Host.Step();
@@ -321,17 +320,21 @@ public class PreguntasJuegoTests : Prueba
         var q = Plato<Quizz_SopaLetras>();
         q.Palabras.AddRange(new[] { "Sol", "Mar" });
         var l = new Dictionary<char, Quizz_Letras>();
+        var letra = Host.Prefab(Hijo(q, "Letra", Vector3.zero, typeof(BoxCollider), typeof(MeshRenderer), typeof(Quizz_Letras)));
+        Hijo(letra.transform, "Texto", Vector3.zero).AddComponent<TextMesh>();
         int i = 0;
-        foreach (char ch in "SOLRAM")
+        foreach (char ch in "SOLRAM") // copias de un prefab
         {
-            var go = Hijo(q, "Letra", new Vector3(i % 3, -(i++ / 3), 0), typeof(BoxCollider), typeof(MeshRenderer), typeof(Quizz_Letras));
-            Hijo(go.transform, "Texto", Vector3.zero).AddComponent<TextMesh>().text = ch.ToString();
+            var go = Object.Instantiate(letra, q.transform);
+            go.transform.localPosition = new Vector3(i % 3, -(i++ / 3), 0);
+            go.GetComponentInChildren<TextMesh>(true).text = ch.ToString();
             l[ch] = go.GetComponent<Quizz_Letras>();
         }
         Host.Advance(0.5f);
         Barrer(l['S'], l['O'], l['L']);
         Barrer(l['L'], l['O'], l['S']);
         Assert.Equal(q.ColorAcierto, l['O'].rend.material.color);
+        Assert.Equal(q.ColorOriginal, l['R'].rend.material.color);
         Barrer(l['R'], l['A']);
         Fallada(q);
         Assert.Equal(q.ColorFallo, l['A'].rend.material.color);

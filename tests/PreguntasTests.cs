@@ -66,6 +66,7 @@ public class PreguntasTests : Prueba
     [Fact]
     public void Preguntas3D_FalloEnRojoYSeReactiva_AciertoCierra()
     {
+        var fps = Escena.Jugador(); // la pregunta lo desactiva: el cursor queda libre para hacer clic
         var p = Escena.Pregunta<Quizz_Preguntas3D>(c);
         var b = Botones3D(p, 3);
         p.Botones.AddRange(b);
@@ -84,6 +85,7 @@ public class PreguntasTests : Prueba
         Host.Advance(1);
         Assert.Equal((1, 1), (Aciertos, Fallos));
         Assert.False(p.gameObject.activeSelf);
+        Assert.True(fps.enabled && !Cursor.visible);
     }
 
     [Fact]

@@ -66,6 +66,12 @@ namespace UnityStandardAssets.Characters.FirstPerson
         {
             //Otros scripts (vehículos, transiciones...) pueden haber movido la cámara mientras estaba desactivado
             LeerCabeceo();
+            BloquearCursor(puedeGirar);
+        }
+
+        void OnDisable()
+        {
+            BloquearCursor(false);
         }
 
         void Update()
@@ -91,9 +97,11 @@ namespace UnityStandardAssets.Characters.FirstPerson
 
         void Mover(Vector2 move)
         {
+            //Se anda sobre el suelo con el giro horizontal, aunque otro script (vehículo, diálogo...) haya inclinado al jugador
+            Quaternion rumbo = Quaternion.Euler(0, transform.eulerAngles.y, 0);
             //En la escalera, la entrada hacia delante sube y hacia atrás baja
-            Vector3 vertical = SubiendoEscalera ? transform.up : transform.forward;
-            Vector3 direccion = transform.right * move.x + vertical * move.y;
+            Vector3 vertical = SubiendoEscalera ? transform.up : rumbo * Vector3.forward;
+            Vector3 direccion = rumbo * Vector3.right * move.x + vertical * move.y;
             transform.position += direccion * (Velocidad * Time.deltaTime);
         }
 
@@ -111,6 +119,14 @@ namespace UnityStandardAssets.Characters.FirstPerson
         {
             if (puede && !puedeGirar) LeerCabeceo(); //Seguir desde donde otro script dejó la cámara
             puedeGirar = puede;
+            if (isActiveAndEnabled) BloquearCursor(puede);
+        }
+
+        //Mientras el jugador mira con el ratón, el cursor queda bloqueado en el centro y oculto; si no, libre y visible
+        void BloquearCursor(bool bloquear)
+        {
+            Cursor.lockState = bloquear ? CursorLockMode.Locked : CursorLockMode.Confined;
+            Cursor.visible = !bloquear;
         }
 
         /// <summary>Permite o bloquea que el jugador se mueva con la entrada move</summary>
