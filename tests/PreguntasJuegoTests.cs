@@ -252,6 +252,8 @@ public class PreguntasJuegoTests : Prueba
     public void DragDrop_PiezasEnSusHoldersPorOrden()
     {
         var q = DragDrop3D(out var h, out var sp);
+        int aciertos = 0;
+        q.EventoAcierto.AddListener(() => aciertos++);
         Host.Advance(0.5f);
         Llevar(sp[1], h[1].transform);
         Assert.Equal(0, c.Controller.GetFallos());
@@ -260,7 +262,8 @@ public class PreguntasJuegoTests : Prueba
         Assert.Equal(1, sp[1].childCount);
         Fallada(q);
         Llevar(sp[0], h[0].transform);
-        Assert.True(h[0].Lleno);
+        Assert.True(h[0].Lleno && h[0].transform.GetChild(0).gameObject.activeInHierarchy);
+        Assert.Equal(1, aciertos);
         Llevar(sp[1], h[1].transform);
         Host.Step();
         Acertada(q);
@@ -272,6 +275,8 @@ public class PreguntasJuegoTests : Prueba
         var q = DragDrop3D(out var h, out var sp, true);
         q.InfiniteRespawn = q.TotalReset = true;
         h[1].PrevDrop = null;
+        int aciertos = 0;
+        q.EventoAcierto.AddListener(() => aciertos++);
         Host.Advance(0.5f);
         Llevar(sp[0], h[0].transform);
         Host.Step();
@@ -280,6 +285,7 @@ public class PreguntasJuegoTests : Prueba
         Assert.Equal(1, sp[0].childCount);
         Llevar(sp[0], h[1].transform);
         Fallada(q);
+        Assert.Equal(1, aciertos);
         Assert.False(h[0].Lleno);
         Assert.Equal(0, h[0].transform.childCount);
         Assert.Equal(1, sp[0].childCount);

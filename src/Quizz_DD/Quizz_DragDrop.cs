@@ -52,7 +52,6 @@ public class Quizz_DragDrop : Quizz_Base
             Respawn(i);
         }
 
-        ComprobarRestantes();
         base.OnEnable();
     }
 
@@ -93,7 +92,7 @@ public class Quizz_DragDrop : Quizz_Base
             }
             Drop.Llenado(Drag);
 
-            Drag.parent.gameObject.SetActive(false);
+            if (Drag.Elastico) Drag.parent.gameObject.SetActive(false);
         }
         else
         {
@@ -178,8 +177,6 @@ public class Quizz_DragDrop : Quizz_Base
             foreach (Transform Pieza in SpawnPoint[i]) { Destroy(Pieza.gameObject); }
             Respawn(i);
         }
-
-        ComprobarRestantes();
     }
 
     void Respawn(int i)
