@@ -352,20 +352,30 @@ public class PreguntasJuegoTests : Prueba
     public void AtrapaUnivercoins_SoloQuedanLasCoinsDeLaCorrecta()
     {
         var q = Plato<Quizz_AtrapaUnivercoins>();
+        var q2 = Escena.Pregunta<Quizz_AtrapaUnivercoins>(c);
         c.Controller.TxtAciertos.text = "500000pts.";
         c.PuntosAcierto = c.PuntosFallo = 0;
-        q.Respuestas.AddRange(new[] { "A", "B", "C" });
-        q.TxtCoinsAcumulados = Escena.Texto("Bote", q.transform);
-        var r = new Atrapa_ButtonQuizz[3];
-        for (int i = 0; i < 3; i++)
+        var fajo = Host.Prefab(Escena.Objeto("Fajo"));
+        Atrapa_ButtonQuizz[] Respuestas(Quizz_AtrapaUnivercoins q)
         {
-            r[i] = Hijo(q, "Respuesta", Vector3.zero).AddComponent<Atrapa_ButtonQuizz>();
-            r[i].TmpRespuesta = Escena.Texto("Texto", r[i].transform);
-            r[i].TmpCoins = Escena.Texto("Coins", r[i].transform);
-            r[i].BotonSumar = Escena.Boton("+", r[i].transform);
-            r[i].BotonRestar = Escena.Boton("-", r[i].transform);
+            q.Respuestas.AddRange(new[] { "A", "B", "C", "D" });
+            q.TxtCoinsAcumulados = Escena.Texto("Bote", q.transform);
+            var r = new Atrapa_ButtonQuizz[4];
+            for (int i = 0; i < 4; i++)
+            {
+                r[i] = Hijo(q, "Respuesta", Vector3.zero).AddComponent<Atrapa_ButtonQuizz>();
+                r[i].TmpRespuesta = Escena.Texto("Texto", r[i].transform);
+                r[i].TmpCoins = Escena.Texto("Coins", r[i].transform);
+                r[i].BotonSumar = Escena.Boton("+", r[i].transform);
+                r[i].BotonRestar = Escena.Boton("-", r[i].transform);
+                (r[i].PrefabDinero, r[i].SpawnDinero) = (fajo, Hijo(r[i], "Dinero", Vector3.zero).transform);
+            }
+            q.BotonCheck = Escena.Boton("Comprobar", q.transform);
+            return r;
         }
-        q.BotonCheck = Escena.Boton("Comprobar", q.transform);
+        var (r, r2) = (Respuestas(q), Respuestas(q2));
+        var k = c.gameObject.AddComponent<Comodines>();
+        (k.Controller, k.ConcursoController, k.AS, k.BotonPista) = (c.Controller, c, c.AS, Escena.Boton("Pista", c.transform));
         void Pon(int i, int veces) { for (int k = 0; k < System.Math.Abs(veces); k++) Host.Click((veces > 0 ? r[i].BotonSumar : r[i].BotonRestar).gameObject); }
         Host.Advance(0.5f);
         Assert.Equal("B", r[1].TmpRespuesta.text);
@@ -382,10 +392,26 @@ public class PreguntasJuegoTests : Prueba
         Assert.Equal(1, c.Controller.GetFallos());
         Assert.Equal("500000", q.TxtCoinsAcumulados.text);
         Assert.Equal("0", r[1].TmpCoins.text);
+        Assert.Equal(0, r[1].SpawnDinero.childCount + r[2].SpawnDinero.childCount);
         Pon(0, 2); Pon(2, 3);
         Host.Click(q.BotonCheck.gameObject);
         Host.Step();
         Assert.Equal("200000pts.", c.TxtPuntos.text);
+
+        // La pista devuelve al bote el dinero de las bloqueadas; perdido todo, la pregunta acaba sin reintento
+        r = r2;
+        Host.Advance(0.5f);
+        Pon(1, 1); Pon(2, 1);
+        Host.Click(k.BotonPista.gameObject);
+        int libre = Enumerable.Range(1, 3).Single(i => !r[i].CheckBloqued());
+        Assert.All(r.Where(b => b.CheckBloqued()), b => Assert.Equal("0", b.TmpCoins.text));
+        Assert.Equal((200000 - r[libre].GetCoins()).ToString(), q2.TxtCoinsAcumulados.text);
+        Pon(libre, 2);
+        Host.Click(q2.BotonCheck.gameObject);
+        Host.Step();
+        Assert.Equal("0pts.", c.TxtPuntos.text);
+        Assert.False(q2.gameObject.activeSelf);
+        Assert.Equal(2, c.Controller.GetFallos());
         Assert.True(bueno);
     }
 }

@@ -112,7 +112,7 @@ public class Atrapa_ButtonQuizz : MonoBehaviour
                 }
                 else
                 {
-                    QuitarDinero();
+                    QuitarDinero(true);
                     MiController.CoinsAcumulados += Coins;
                     Coins = 0;
                 }                    
@@ -124,7 +124,7 @@ public class Atrapa_ButtonQuizz : MonoBehaviour
 
             if (value >= 0)
             {
-                if (Aux <= value)
+                if (Aux >= value)
                 {
                     Coins = value;
                     if (!isReset)

@@ -150,6 +150,8 @@ public class Quizz_AtrapaUnivercoins : Quizz_Base
         if (BotonCheck)
             CambiarColor(BotonCheck, ColorFallo);
         yield return base.Fallo();
+        if (ResetMode && CoinsAcumulados <= 0)
+            Final();
     }
 
     protected override void ResetPuzzle()
