@@ -93,13 +93,13 @@ public class BasicScorm : MonoBehaviour
         switch (scormService.Version)
         {
             case Version.Scorm_12: // Version value = 0
-                string status = scormService.GetStringValue("cmi.success_status");
+                string status = scormService.GetStringValue("cmi.core.lesson_status");
 
                 // Verify if the success status has been already set
                 if (status != null)
                 {
                     // The LMS defines the possible values of the success status
-                    scormService.SetValue("cmi.success_status", text);
+                    scormService.SetValue("cmi.core.lesson_status", text);
                 }
                 break;
             case Version.Scorm_2004: // Version value = 1
