@@ -176,7 +176,7 @@ public class ComunTests : Prueba
         scorm.SetSuccess("passed");
         Assert.Empty(lms);
         scorm.Quit();
-        Assert.Equal("passed", lms["cmi.success_status"]);
+        Assert.Equal("passed", lms["cmi.core.lesson_status"]);
         Assert.Equal("0000:00:03.00", lms["cmi.core.session_time"]);
         Assert.Equal("generic test 1.2", lms["cmi.suspend_data"]);
         SceneManager.LoadScene("Otra");
