@@ -274,6 +274,7 @@ public class ComunTests : Prueba
         Assert.False(capas.MaskContains(0));
         Assert.Equal(new Color(0x13 / 255f, 0x4C / 255f, 0x8F / 255f), Color.white.U_MainBlue());
         Assert.Equal(new Color(0xFF / 255f, 0x9C / 255f, 0), Color.white.U_Orange());
+        Assert.Equal(new Color(0xBA / 255f, 0x47 / 255f, 0x53 / 255f), Color.white.U_Red());
         var prefs = new PlayerPrefs();
         prefs.SetBool("Sonido", true);
         Assert.True(prefs.GetBool("Sonido"));

@@ -383,7 +383,7 @@ public static class ExtendedFunctions
     public static Color U_Green(this Color color) {             ColorUtility.TryParseHtmlString("#86D295", out Color newColor); return newColor; }
     public static Color U_Purple(this Color color) {            ColorUtility.TryParseHtmlString("#582C83", out Color newColor); return newColor; }
     public static Color U_Orange(this Color color) {            ColorUtility.TryParseHtmlString("#FF9C00", out Color newColor); return newColor; }
-    public static Color U_Red(this Color color) {               ColorUtility.TryParseHtmlString("#45B8AC", out Color newColor); return newColor; }
+    public static Color U_Red(this Color color) {               ColorUtility.TryParseHtmlString("#BA4753", out Color newColor); return newColor; }
     //Neutros
     public static Color U_White(this Color color) {             ColorUtility.TryParseHtmlString("#F7F7F7", out Color newColor); return newColor; }
     public static Color U_Grey(this Color color) {              ColorUtility.TryParseHtmlString("#C1C5C8", out Color newColor); return newColor; }
