@@ -216,6 +216,7 @@ public class Concurso : MonoBehaviour
         if (UsarVidas && Vidas <= 0)
         {
             FinalMalo.Invoke();
+            gameObject.SetActive(false);
         }
     }
 
@@ -279,7 +280,7 @@ public class Concurso : MonoBehaviour
         {
             if (UsarTiempo)
             {
-                if (!TiempoGeneral || (TiempoGeneral && AciertosTiempo == 0 && TiempoRestante == Tiempo))
+                if (!TiempoGeneral)
                 {
                     StopTiempo();
                 }
@@ -348,7 +349,7 @@ public class Concurso : MonoBehaviour
 
     IEnumerator CorrutinaTransicion()
     {
-        yield return new WaitUntil(() => Controller.Preguntas.Count != PreguntasRestantes);
+        yield return new WaitUntil(() => Controller.Preguntas.Count != PreguntasRestantes && Aciertos == Controller.GetAciertos() && Fallos == Controller.GetFallos());
         PreguntasRestantes = Controller.Preguntas.Count;
 
         // PREGUNTAS RESTANTES
@@ -390,6 +391,7 @@ public class Concurso : MonoBehaviour
             if (UsarTiempo)
             {
                 StopTiempo();
+                if (TiempoGeneral) { EventoFinal(); }
             }
 
             if (Anims.Length > 0)
@@ -443,7 +445,7 @@ public class Concurso : MonoBehaviour
         // SI NO SE HA ACERTADO LA PREGUNTA Y AUN SEGUIMOS EN ELLA
         if (Pregunta == Controller.PreguntaActual || TiempoGeneral)
         {
-            if (Controller.PreguntaActual.gameObject.activeSelf && Controller.PreguntaActual.PreguntaInteractiva)
+            if (Controller.PreguntaActual && Controller.PreguntaActual.gameObject.activeSelf && Controller.PreguntaActual.PreguntaInteractiva)
             {
                 Controller.PreguntaActual.ForzarFallo();
             }
@@ -465,6 +467,16 @@ public class Concurso : MonoBehaviour
             StopCoroutine(CicloTiempoActual);
         }
         CicloTiempoActual = null;
+    }
+
+    // EL TIEMPO DE LA PREGUNTA EMPIEZA DE NUEVO CUANDO SE CAMBIA SIN TRANSICION (SKIP, PREGUNTA EXTRA)
+    public void ReiniciarTiempo()
+    {
+        if (UsarTiempo && !TiempoGeneral)
+        {
+            StopTiempo();
+            CicloTiempoActual = StartCoroutine(CorrutinaTiempo());
+        }
     }
 
     public void EventoFinal()
@@ -542,6 +554,7 @@ public class Concurso : MonoBehaviour
         Controller.PreguntaActual = null;
         Controller.PreguntaLista = true;
         Controller.EligePregunta(IndiceUltimaPregunta);
+        ReiniciarTiempo();
     }
 
     void SonidoBoton(AudioClip clip)

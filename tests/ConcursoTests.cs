@@ -84,17 +84,20 @@ public class ConcursoTests : Prueba
         return c.IconosVida;
     }
 
-    // Job 3: cada fallo quita una vida (tambien el de la ultima pregunta) y sin vidas FinalMalo
-    [Fact]
-    public void Vidas()
+    // Job 3: cada fallo quita una vida (tambien el de la ultima pregunta); sin vidas, FinalMalo y el concurso se acaba
+    [Theory]
+    [InlineData(2)]
+    [InlineData(3)]
+    public void Vidas(int preguntas)
     {
         var c = Escena.Concurso();
-        c.UsarVidas = true; c.Vidas = 2;
+        c.UsarVidas = c.UsarTiempo = true; c.Vidas = 2;
         var iconos = Iconos(c);
-        Pregunta(c, resetMode: true); Pregunta(c);
+        Pregunta(c, resetMode: true);
+        for (int i = 1; i < preguntas; i++) Pregunta(c);
         Host.Advance(2);
         Assert.Equal(new[] { true, true, false }, iconos.Select(i => i.activeSelf));
-        Assert.Equal(("Malo", 0), (Jugar(c, false, true, false), c.Vidas));
+        Assert.Equal(("Malo", 0, false), (Jugar(c, false, true, false), c.Vidas, c.gameObject.activeSelf));
     }
 
     // Job 3: con una Ruleta en escena fallar no quita vida; LanzarVida pasa las vidas al siguiente concurso
@@ -141,7 +144,7 @@ public class ConcursoTests : Prueba
         Assert.Equal(1, c.Controller.GetAciertos());
     }
 
-    // Job 4: TiempoGeneral, un tiempo para todas; FinalBueno solo con MinAciertos (acabe el tiempo o las preguntas)
+    // Job 4: TiempoGeneral, un tiempo para todas (contestando ya en su primer segundo); FinalBueno solo con MinAciertos (acabe el tiempo o las preguntas)
     [Theory]
     [InlineData(2, 2, "Bueno")]
     [InlineData(4, 3, "Malo")]
@@ -150,9 +153,40 @@ public class ConcursoTests : Prueba
         var c = Escena.Concurso();
         c.UsarTiempo = c.TiempoGeneral = true; c.Tiempo = 5; c.MinAciertos = minimo;
         for (int i = 0; i < preguntas; i++) Pregunta(c);
-        Host.Advance(1.5f);
         Assert.Equal((final, 2), (Jugar(c, true, true), c.Controller.GetAciertos()));
         Assert.Equal(preguntas > 2, c.TxtTiempo.text == "0");
+    }
+
+    // Job 4: el tiempo general se acaba tras contestar, en la animacion del acierto (sin pregunta actual) o comprobando: llega el final
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TiempoGeneralSeAcabaTrasContestar(bool comprobando)
+    {
+        var c = Escena.Concurso();
+        c.UsarTiempo = c.TiempoGeneral = true; c.Tiempo = 1; c.MinAciertos = 1;
+        if (comprobando) c.Controller.CheckResp = Escena.Clip(1);
+        else c.Anims = new[] { Animador(new List<string>(), "Acierto") };
+        var p1 = Pregunta(c); var p2 = Pregunta(c);
+        Host.Advance(comprobando ? 0.5f : 1.5f);
+        Host.Click(Boton(p1, true).gameObject);
+        Assert.Equal(("Bueno", false), (Jugar(c), p2.gameObject.activeSelf));
+    }
+
+    // Job 4 en InputText, Preguntas3D y Rulas: el tiempo corre y al acabarse falla la pregunta (sin excepciones) y quita vida
+    [Fact]
+    public void TiempoEnOtrosTipos()
+    {
+        var c = Escena.Concurso();
+        c.UsarTiempo = c.UsarVidas = true; c.Tiempo = 2; c.Vidas = 4;
+        var t = Escena.Pregunta<Quizz_InputText>(c);
+        t.TextoRespuesta = Escena.Objeto("Campo", t.transform).AddComponent<TMP_InputField>();
+        var p3d = Escena.Pregunta<Quizz_Preguntas3D>(c);
+        p3d.Botones.Add(Escena.Objeto("Cubo", p3d.transform, typeof(MeshRenderer), typeof(BoxCollider), typeof(InteractObject)).GetComponent<InteractObject>());
+        var r = Escena.Pregunta<Quizz_Rulas>(c);
+        r.ButtonCheck = Escena.Boton("OK", r.transform);
+        foreach (var q in new Quizz_Base[] { t, p3d, r }) q.ResetMode = false;
+        Assert.Equal(("Bueno", 3, 1), (Jugar(c), c.Controller.GetFallos(), c.Vidas));
     }
 
     // Job 5: Skip deja la pregunta sin contestar (vuelve luego) y trae la siguiente; con una sola no salta
@@ -160,6 +194,7 @@ public class ConcursoTests : Prueba
     public void Skip()
     {
         var c = Escena.Concurso();
+        c.UsarTiempo = c.UsarVidas = true; c.Tiempo = 30;
         c.SkipButton = Escena.Boton("Skip", c.transform);
         var p = new[] { Pregunta(c), Pregunta(c), Pregunta(c) };
         Quizz_Base Actual() { Host.Advance(0.5f); return p.Single(x => x.gameObject.activeSelf); }
@@ -171,6 +206,8 @@ public class ConcursoTests : Prueba
         Assert.Equal(p[2], Actual());
         Host.Click(c.SkipButton.gameObject);
         Assert.Equal(p[0], Actual());                  // de la ultima vuelve a la primera
+        Host.Advance(1);
+        Assert.Equal("29", c.TxtTiempo.text);           // el tiempo de la pregunta que llega corre
         Assert.Equal((0, 0, 3), (c.Controller.GetAciertos(), c.Controller.GetFallos(), c.Controller.Preguntas.Count));
         Assert.Null(Jugar(c, true, true));
         Host.Click(c.SkipButton.gameObject);
@@ -192,7 +229,7 @@ public class ConcursoTests : Prueba
     public void ComodinesEnPreguntas()
     {
         var c = Escena.Concurso();
-        c.UsarTiempo = true; c.Tiempo = 10;
+        c.UsarTiempo = c.UsarVidas = true; c.Tiempo = 10;
         var k = Comodines(c);
         var p1 = Pregunta(c); var p2 = Pregunta(c);
         Host.Step();
@@ -236,7 +273,7 @@ public class ConcursoTests : Prueba
     public void ComodinesEnAtrapaYPreguntaExtra()
     {
         var c = Escena.Concurso();
-        c.UsarTiempo = true;
+        c.UsarTiempo = c.UsarVidas = true;
         c.Controller.TxtAciertos.text = "400000pts.";
         c.gameObject.AddComponent<PreguntaExtra>();
         var k = Comodines(c);
@@ -266,6 +303,8 @@ public class ConcursoTests : Prueba
         Assert.True(!q.gameObject.activeSelf && extra.gameObject.activeSelf);
         Assert.True(extra == c.Controller.Preguntas[i] && extra == c.Controller.PreguntaActual);
         Assert.Equal(0, c.Controller.GetAciertos());
+        Host.Advance(1.5f);
+        Assert.Equal("9", c.TxtTiempo.text);          // el tiempo empieza de nuevo con la pregunta extra
     }
 
     static void Contestar(Concurso c, bool bien) { Host.Click(Boton(c.Controller.PreguntaActual, bien).gameObject); Host.Advance(0.5f); }

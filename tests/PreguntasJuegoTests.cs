@@ -72,6 +72,7 @@ public class PreguntasJuegoTests : Prueba
     public void Rulas_SeGiranManteniendoYAceptanElMargen()
     {
         var q = Plato<Quizz_Rulas>();
+        c.UsarTiempo = c.UsarVidas = true;
         q.EsPorcentaje = true; q.Handicap = 10; q.Subfijo = "%"; q.MargenError = 5;
         EventTrigger Boton(string n) => Hijo(q, n, Vector3.zero, typeof(Button), typeof(EventTrigger)).GetComponent<EventTrigger>();
         var eje = new Quizz_Rulas.AxisRulas
@@ -319,6 +320,8 @@ public class PreguntasJuegoTests : Prueba
         Escena.Objeto("Camara", null, typeof(Camera)).tag = "MainCamera";
         Camera.main.transform.position = new Vector3(1, 0, -10);
         var q = Plato<Quizz_SopaLetras>();
+        c.UsarTiempo = c.UsarVidas = true; c.Tiempo = 20;
+        var siguiente = Escena.Pregunta<Quizz_Preguntas>(c);
         q.Palabras.AddRange(new[] { "Sol", "Mar" });
         var l = new Dictionary<char, Quizz_Letras>();
         int i = 0;
@@ -338,8 +341,9 @@ public class PreguntasJuegoTests : Prueba
         Host.Advance(0.6f);
         Assert.Equal(q.ColorOriginal, l['A'].rend.material.color);
         Barrer(l['R'], l['A'], l['M']);
-        Host.Step();
-        Acertada(q);
+        Host.Advance(1.5f);
+        Assert.Equal(("150pts.", false, true), (c.TxtPuntos.text, q.gameObject.activeSelf, siguiente.gameObject.activeSelf));
+        Assert.Equal("19", c.TxtTiempo.text);           // el tiempo de la siguiente corre
     }
 
     [Fact]

@@ -140,7 +140,7 @@ public class Quizz_InputText : Quizz_Base
             Controller.PlaySound(Controller.CheckResp);
             yield return new WaitForSeconds(Controller.CheckResp.length);
         }
-        CambiarColor(BtoActual, ColorFallo);
+        if (BtoActual) CambiarColor(BtoActual, ColorFallo);
         if (FalloClip)
         {
             Controller.PlaySound(FalloClip);
@@ -157,6 +157,7 @@ public class Quizz_InputText : Quizz_Base
     /// </summary>
     protected override void ResetPuzzle()
     {
+        base.ResetPuzzle();
         foreach (Button bt in Botones)
         {
             inputField.text = "";

@@ -106,7 +106,7 @@ public class Quizz_Preguntas3D : Quizz_Base
             Controller.PlaySound(Controller.CheckResp);
             yield return new WaitForSeconds(Controller.CheckResp.length);
         }
-        CambiarColor(interact.GetComponent<Renderer>(), ColorFallo);
+        if (interact) CambiarColor(interact.GetComponent<Renderer>(), ColorFallo);
         if (FalloClip)
         {
             Controller.PlaySound(FalloClip);
@@ -126,6 +126,7 @@ public class Quizz_Preguntas3D : Quizz_Base
     /// </summary>
     protected override void ResetPuzzle()
     {
+        base.ResetPuzzle();
         foreach (var b in Botones)
         {
             CambiarColor(b.GetComponent<Renderer>(), ColorOriginal);

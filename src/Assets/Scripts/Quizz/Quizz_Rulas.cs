@@ -233,6 +233,7 @@ public class Quizz_Rulas : Quizz_Base
 
     protected override void ResetPuzzle()
     {
+        base.ResetPuzzle();
         for (int i = 0; i < _Axis.Count; i++)
         {
             var ax = _Axis[i];

@@ -30,5 +30,6 @@ public class PreguntaExtra : MonoBehaviour
         Controller.Preguntas[Controller.Preguntas.IndexOf(Controller.PreguntaActual)] = QuizExtra;
         QuizExtra.gameObject.SetActive(true);
         QuizExtra = null;
+        ConcursoController.ReiniciarTiempo();
     }
 }
