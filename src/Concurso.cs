@@ -26,7 +26,7 @@ public class Concurso : MonoBehaviour
     public bool PuntosRival;
     [Header("PUNTOS")]
     public int PuntosAcierto = 100;
-    public int PuntosFallo = 50;
+    public int PuntosFallo = -50;
     public TextMeshProUGUI TxtPuntos;
     public TextMeshProUGUI TxtRival;
     int Aciertos;
@@ -251,7 +251,7 @@ public class Concurso : MonoBehaviour
 
         if (Anims.Length > 0)
         {
-            yield return new WaitForSeconds(Anims[0].GetCurrentAnimatorClipInfo(0).Length);
+            yield return new WaitForSeconds(Anims[0].GetCurrentAnimatorStateInfo(0).length);
         }
 
         if (Automatico || Controller.Automatico)
@@ -292,7 +292,7 @@ public class Concurso : MonoBehaviour
 
             if (Anims.Length > 0)
             {
-                yield return new WaitForSeconds(Anims[0].GetCurrentAnimatorClipInfo(0).Length);
+                yield return new WaitForSeconds(Anims[0].GetCurrentAnimatorStateInfo(0).length);
             }
 
             StartCoroutine(CorrutinaTransicion());
@@ -325,7 +325,7 @@ public class Concurso : MonoBehaviour
 
         if (Anims.Length > 0)
         {
-            yield return new WaitForSeconds(Anims[0].GetCurrentAnimatorClipInfo(0).Length);
+            yield return new WaitForSeconds(Anims[0].GetCurrentAnimatorStateInfo(0).length);
         }
 
         if (UsarVidas && !Ruleta.instance && quitaVida)

@@ -77,6 +77,7 @@ namespace UnityEngine
         public bool activeInHierarchy => !destroyed && activoPropio
             && (transform.padre is null ? Host.raices.Contains(this) : transform.padre.gameObject.activeInHierarchy);
         public bool CompareTag(string t) => tag == t;
+        public SceneManagement.Scene scene => SceneManagement.SceneManager.EscenaDe(this);
 
         public void SetActive(bool value)
         {
@@ -162,7 +163,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value = null)
         {
             var r = Host.Llamar(this, methodName, value == null ? null : new[] { value }, true) as IEnumerator;
-            return r == null ? null : StartCoroutine(r);
+            return r == null ? null : Host.IniciarCorrutina(this, r, methodName);
         }
         public void StopCoroutine(Coroutine routine) => Host.PararCorrutinas(this, c => c == routine);
         public void StopCoroutine(IEnumerator routine) => Host.PararCorrutinas(this, c => c.pila.Contains(routine));

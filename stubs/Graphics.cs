@@ -20,7 +20,8 @@ namespace UnityEngine
             var d = new Vector3((2 * p.x - 1) * TanMedio * Aspecto, (2 * p.y - 1) * TanMedio, 1);
             return new Ray(transform.position, transform.rotation * d);
         }
-        public Ray ScreenPointToRay(Vector3 p) => ViewportPointToRay(new Vector3(p.x / Screen.width, p.y / Screen.height, 0));
+        public Ray ScreenPointToRay(Vector3 p) => ViewportPointToRay(ScreenToViewportPoint(p));
+        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
             Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
@@ -101,6 +102,7 @@ namespace UnityEngine
     {
         internal string nombre;
         public bool IsName(string name) => nombre == name;
+        public float length { get; internal set; }
     }
     public struct AnimatorClipInfo
     {
@@ -128,7 +130,7 @@ namespace UnityEngine
             => estados.Add(new Estado { nombre = name, clip = new AnimationClip { name = name, length = length }, smb = behaviours.ToList() });
 
         AnimatorStateInfo Info => actual == null ? default
-            : new AnimatorStateInfo { nombre = actual.nombre };
+            : new AnimatorStateInfo { nombre = actual.nombre, length = actual.clip.length };
 
         public void Play(string stateName, int layer = -1)
         {

@@ -308,7 +308,7 @@ namespace UnityEngine
         }
 
         // ---------- Corrutinas ----------
-        internal static Coroutine IniciarCorrutina(MonoBehaviour mb, IEnumerator rutina)
+        internal static Coroutine IniciarCorrutina(MonoBehaviour mb, IEnumerator rutina, string metodo = null)
         {
             if (rutina == null) return null;
             if (!mb.gameObject.activeInHierarchy)
@@ -316,7 +316,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { mb = mb, metodo = rutina.GetType().Name.Split('>')[0].TrimStart('<') };
+            var c = new Coroutine { mb = mb, metodo = metodo };
             c.pila.Push(rutina);
             corrutinas.Add(c);
             Avanzar(c);

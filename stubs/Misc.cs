@@ -117,12 +117,15 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
+        public bool isLoaded { get; internal set; }
     }
 
     public static class SceneManager
     {
         static Scene activa;
         static Scene? pendiente;
+        static bool descargando;
+        internal static Scene EscenaDe(GameObject g) { var e = activa; e.isLoaded = !descargando; return e; }
         public static Scene GetActiveScene() => activa;
         public static void LoadScene(string sceneName) => pendiente = new Scene { name = sceneName, buildIndex = -1 };
         public static void LoadScene(int sceneBuildIndex) => pendiente = new Scene { name = "", buildIndex = sceneBuildIndex };
@@ -132,7 +135,9 @@ namespace UnityEngine.SceneManagement
         {
             if (pendiente == null) return;
             activa = pendiente.Value; pendiente = null;
+            descargando = true;
             foreach (var g in Host.raices.ToList()) if (!g.noDestruir) Host.Destruir(g);
+            descargando = false;
         }
         internal static void Reiniciar() { activa = new Scene { name = "Escena", buildIndex = 0 }; pendiente = null; }
     }

@@ -25,11 +25,11 @@ public class PreguntasJuegoTests : Prueba
         return go;
     }
 
-    // Tras un fallo con ResetMode la pregunta sigue, con 50 puntos del fallo
+    // Tras un fallo con ResetMode la pregunta sigue, con los 50 puntos que resta el fallo
     void Fallada(Quizz_Base q)
     {
         Host.Step();
-        Assert.Equal("50pts.", c.TxtPuntos.text);
+        Assert.Equal("-50pts.", c.TxtPuntos.text);
         Assert.True(q.gameObject.activeSelf);
         Assert.False(bueno);
     }
@@ -37,7 +37,7 @@ public class PreguntasJuegoTests : Prueba
     // Tras el acierto final la pregunta se cierra y el concurso acaba bien
     void Acertada(Quizz_Base q)
     {
-        Assert.Equal("150pts.", c.TxtPuntos.text);
+        Assert.Equal("50pts.", c.TxtPuntos.text);
         Assert.False(q.gameObject.activeSelf);
         Assert.True(bueno);
     }
@@ -351,7 +351,7 @@ public class PreguntasJuegoTests : Prueba
         Assert.Equal(q.ColorOriginal, l['A'].rend.material.color);
         Barrer(l['R'], l['A'], l['M']);
         Host.Advance(1.5f);
-        Assert.Equal(("150pts.", false, true), (c.TxtPuntos.text, q.gameObject.activeSelf, siguiente.gameObject.activeSelf));
+        Assert.Equal(("50pts.", false, true), (c.TxtPuntos.text, q.gameObject.activeSelf, siguiente.gameObject.activeSelf));
         Assert.Equal("19", c.TxtTiempo.text);           // el tiempo de la siguiente corre
     }
 

@@ -44,7 +44,7 @@ public class TriggerChangeScene : MonoBehaviour
         }
         else 
         {
-            if (AutoSetSpawn)
+            if (AutoSetSpawn && PlayerSpawn && FPS)
             {
                 PlayerSpawn.position = FPS.transform.position;
             }

@@ -196,7 +196,7 @@ public class ThrowObject : MonoBehaviour
 
         beingCarried = true;
         RandomAudio(CatchClips);
-        CatchEvent.Invoke();
+        if (!dragable || Dragging) CatchEvent.Invoke();
         PickDrag();
     }
 

@@ -22,6 +22,7 @@ public class BasicScorm : MonoBehaviour
         if (_instance != null && _instance != this)
         {
             Destroy(gameObject);
+            return;
         }
         else
         {

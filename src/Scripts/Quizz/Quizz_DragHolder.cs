@@ -27,7 +27,7 @@ public class Quizz_DragHolder : MonoBehaviour, IDropHandler
     {
         if (DD.currentItem)
         {
-            if (Tipo == DD.currentItem.Tipo)    //El holder relacionado con el item
+            if (Tipo == DD.currentItem.Tipo && DD.Holders.Contains(this))    //El holder relacionado con el item, si no está ya lleno
             {
                 DD.Acierto(DD.currentItem, this);
 

@@ -56,6 +56,7 @@ public class Quizz_Flechas : Quizz_Base
             fl.SpriteActual = 0;
             fl.UpdateImage(0);
         }
+        BotonCheck.onClick.RemoveListener(BotonCheckear);
         BotonCheck.onClick.AddListener(BotonCheckear);
         CambiarColor(BotonCheck, ColorOriginal);
         BotonCheck.interactable=true;

@@ -53,6 +53,7 @@ public class Quizz_Flechas3D : Quizz_Base
             fl.FlechaIzq.EsButton3D=true;
             fl.FlechaDrc.EsButton3D=true;
         }
+        BotonCheck.EventoInteraccion.RemoveListener(BotonCheckear);
         BotonCheck.EventoInteraccion.AddListener(BotonCheckear);
         CambiarColor(BotonCheck, ColorOriginal);
         BotonCheck.EsButton3D = true;

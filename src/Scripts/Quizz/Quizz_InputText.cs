@@ -62,7 +62,8 @@ public class Quizz_InputText : Quizz_Base
             }
             TextoRespuesta.onValueChanged.AddListener(delegate (string value)
             {
-                TextoRespuesta.text = SwearWordsFilter.ReplaceBadWords(value, SwearWordsFilter.BadWords, out palabrotasContador);
+                TextoRespuesta.text = SwearWordsFilter.ReplaceBadWords(value, SwearWordsFilter.BadWords, out int tapadas);
+                palabrotasContador += tapadas;
             });
         }
 

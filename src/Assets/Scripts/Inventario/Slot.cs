@@ -62,9 +62,12 @@ public class Slot : MonoBehaviour
             }
             else
             {
-                var colors = Inv.Selected.colors;
-                colors.normalColor = Color.white;
-                Inv.Selected.colors = colors;
+                if (Inv.Selected)
+                {
+                    var colors = Inv.Selected.colors;
+                    colors.normalColor = Color.white;
+                    Inv.Selected.colors = colors;
+                }
 
                 Inv.Selected = null;
                 Inv.ES.SetSelectedGameObject(null);

@@ -26,6 +26,7 @@ public class Quizz_Rulas : Quizz_Base
     public List<AxisRulas> _Axis;
 
     List<Button> Botones = new List<Button>();
+    Coroutine Girando;
     [Header("CONFIG")]
     public Button ButtonCheck;
     [Tooltip("Toleracia de error con respecto a la respuesta (o margen de acierto)")]
@@ -61,7 +62,7 @@ public class Quizz_Rulas : Quizz_Base
             EvHold.eventID = EventTriggerType.PointerUp;
             EvHold.callback.AddListener((eventData) =>
             {
-                StopAllCoroutines();
+                if (Girando != null) StopCoroutine(Girando);
             });
             a.positiveBoton.triggers.Add(EvHold);
 
@@ -78,7 +79,7 @@ public class Quizz_Rulas : Quizz_Base
             EvHold.eventID = EventTriggerType.PointerUp;
             EvHold.callback.AddListener((eventData) =>
             {
-                StopAllCoroutines();
+                if (Girando != null) StopCoroutine(Girando);
             });
             a.negativeBoton.triggers.Add(EvHold);
 
@@ -94,11 +95,11 @@ public class Quizz_Rulas : Quizz_Base
 
     public void SetPositiveVel(AxisRulas axis, float dir)
     {
-        StartCoroutine(Hold(axis, dir));
+        if (axis.positiveBoton.GetComponent<Button>().interactable) Girando = StartCoroutine(Hold(axis, dir));
     }
     public void SetNegativeVel(AxisRulas axis, float dir)
     {
-        StartCoroutine(Hold(axis, dir));
+        if (axis.negativeBoton.GetComponent<Button>().interactable) Girando = StartCoroutine(Hold(axis, dir));
     }
 
     IEnumerator Hold(AxisRulas axis, float dir)

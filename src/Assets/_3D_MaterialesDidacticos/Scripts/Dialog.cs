@@ -100,7 +100,7 @@ public class Dialog : MonoBehaviour
     /// </summary>
     public void ActivarDialog()
     {
-        StopCoroutine(ReturnToOriPos());
+        StopCoroutine("ReturnToOriPos");
         gameObject.transform.LookAt(GameObject.FindGameObjectWithTag("Player").transform.position);
         gameObject.transform.eulerAngles = new Vector3(0, Anim.gameObject.transform.eulerAngles.y, 0);
 
@@ -132,7 +132,7 @@ public class Dialog : MonoBehaviour
     /// <param name="i">elemento de la lista de frases</param>
     public void ActivarDialog(int i)
     {
-        StopCoroutine(ReturnToOriPos());
+        StopCoroutine("ReturnToOriPos");
         gameObject.transform.LookAt(GameObject.FindGameObjectWithTag("Player").transform.position);
         gameObject.transform.eulerAngles = new Vector3(0, Anim.gameObject.transform.eulerAngles.y, 0);
 
@@ -313,7 +313,7 @@ public class Dialog : MonoBehaviour
 
     public void ReturnOriRotation()
     {
-        StartCoroutine(ReturnToOriPos());
+        StartCoroutine("ReturnToOriPos");
     }
 
     IEnumerator ReturnToOriPos()
@@ -322,7 +322,7 @@ public class Dialog : MonoBehaviour
         yield return new WaitForEndOfFrame();
         if (transform.rotation != OriRotation)
         {
-            StartCoroutine(ReturnToOriPos());
+            StartCoroutine("ReturnToOriPos");
         }
             
     }

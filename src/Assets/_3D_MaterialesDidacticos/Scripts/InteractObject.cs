@@ -84,7 +84,7 @@ public class InteractObject : MonoBehaviour
             if (!FPS.IsThirdPerson) //raycast en 1ra persona
             {
                 FPS.gameObject.layer = 2;
-                raycastPos = Cursor.lockState == CursorLockMode.Locked ? new Vector2(0.5f, 0.5f) : FPS.RegularInput.mousePosition;
+                raycastPos = Cursor.lockState == CursorLockMode.Locked ? new Vector2(0.5f, 0.5f) : FPS.m_Camera.ScreenToViewportPoint(FPS.RegularInput.mousePosition);
                 ray = FPS.m_Camera.ViewportPointToRay(raycastPos);
                 Debug.DrawLine(ray.origin, ray.origin + ray.direction * 10, Color.blue);
                 if (Physics.Raycast(FPS.m_Camera.ViewportPointToRay(raycastPos), out hit))
@@ -108,7 +108,7 @@ public class InteractObject : MonoBehaviour
                     ThirdCol = FPS.ThirdPersonObj.GetComponentInParent<Collider>();
                 }
                 ThirdCol.gameObject.layer = 2;
-                raycastPos = Cursor.lockState == CursorLockMode.Locked ? new Vector2(0.5f, 0.5f) : FPS.RegularInput.mousePosition;
+                raycastPos = Cursor.lockState == CursorLockMode.Locked ? new Vector2(0.5f, 0.5f) : FPS.ThirdCamera.ScreenToViewportPoint(FPS.RegularInput.mousePosition);
                 ray = FPS.ThirdCamera.ViewportPointToRay(raycastPos);
                 Debug.DrawLine(ray.origin, ray.origin + FPS.m_Camera.ViewportPointToRay(raycastPos).direction * 10, Color.blue);
                 if (Physics.Raycast(FPS.ThirdCamera.ViewportPointToRay(raycastPos), out hit))

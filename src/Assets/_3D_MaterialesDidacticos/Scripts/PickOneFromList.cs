@@ -158,7 +158,7 @@ public class PickOneFromList : MonoBehaviour
     {
         if (ActualPick == SuccessPick)
         {
-            if (SuccessClip)
+            if (SuccessClip && AS)
             {
                 sonido = SuccessClip;
                 Invoke("PlaySonido", 0.01f);
@@ -167,7 +167,7 @@ public class PickOneFromList : MonoBehaviour
         }
         else
         {
-            if (FailClip)
+            if (FailClip && AS)
             {
                 sonido = FailClip;
                 Invoke("PlaySonido", 0.01f);

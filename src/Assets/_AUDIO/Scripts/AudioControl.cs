@@ -72,7 +72,7 @@ public class AudioControl : MonoBehaviour
 
     private void OnDisable()
     {
-        if (StopOnDisable)
+        if (StopOnDisable && AS)
         {
             AS.Stop();
         }

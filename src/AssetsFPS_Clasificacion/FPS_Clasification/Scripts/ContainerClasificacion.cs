@@ -16,7 +16,7 @@ public class ContainerClasificacion : MonoBehaviour
     {
         if (!other.GetComponent<ObjetoClasificacion>()) return;//Si no es un objeto de este tipo, no me interesa
 
-        other.GetComponent<ThrowObject>().SoltarObj();//Le quitamos el control de inmediato
+        if (other.GetComponent<ThrowObject>()) other.GetComponent<ThrowObject>().SoltarObj();//Le quitamos el control de inmediato
 
         if (other.GetComponent<ObjetoClasificacion>().Tipo == Tipo) {//Si coincide el tipo
             Acierto(other.gameObject);//Lo metemos en el container y actualizamos

@@ -79,8 +79,8 @@ public class JuegoClasificacionFPS : MonoBehaviour
         //Acomodamos el objeto dentro del contenedor
         obj.GetComponent<UnityEngine.Rigidbody>().velocity = Vector3.zero;//Lo paramos
         obj.GetComponent<UnityEngine.Rigidbody>().isKinematic = true;//No reacciona al mundo fisico
-        obj.GetComponent<ThrowObject>().enabled = false;//Le eliminamos el control
-        obj.GetComponent<EPOOutline.Outlinable>().enabled = false;
+        if (obj.GetComponent<ThrowObject>()) obj.GetComponent<ThrowObject>().enabled = false;//Le eliminamos el control
+        if (obj.GetComponent<EPOOutline.Outlinable>()) obj.GetComponent<EPOOutline.Outlinable>().enabled = false;
         RemoveObj(obj);
 
         Check();
@@ -108,8 +108,8 @@ public class JuegoClasificacionFPS : MonoBehaviour
         {
             ThrowObj.GetComponent<UnityEngine.Rigidbody>().velocity = Vector3.zero;//Lo paramos
             ThrowObj.GetComponent<UnityEngine.Rigidbody>().isKinematic = true;//No reacciona al mundo fisico
-            ThrowObj.GetComponent<ThrowObject>().enabled = false;//Le eliminamos el control
-            ThrowObj.GetComponent<EPOOutline.Outlinable>().enabled = false;
+            if (ThrowObj.GetComponent<ThrowObject>()) ThrowObj.GetComponent<ThrowObject>().enabled = false;//Le eliminamos el control
+            if (ThrowObj.GetComponent<EPOOutline.Outlinable>()) ThrowObj.GetComponent<EPOOutline.Outlinable>().enabled = false;
             RemoveObj(ThrowObj.gameObject);
 
             Check();

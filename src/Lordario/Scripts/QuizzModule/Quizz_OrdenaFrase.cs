@@ -99,7 +99,6 @@ public class Quizz_OrdenaFrase : Quizz_Base
             Controller.PlaySound(AciertoClip);
             yield return new WaitForSeconds(AciertoClip.length);
         }
-        EventoAcierto.Invoke();
         if (end)
         {
             yield return new WaitForSecondsRealtime(0.01f);

@@ -264,6 +264,7 @@ public static class ExtendedFunctions
             }
         }
 
+        if (pcs == 0) return centerpoint;
         centerpoint.x = totalX / pcs;
         centerpoint.y = totalY / pcs;
         centerpoint.z = totalZ / pcs;

@@ -43,7 +43,7 @@ public static class ReflectionHelper
         }
         Type type = obj.GetType();
 
-        if (type.IsValueType || type == typeof(string))
+        if (type.IsValueType || type == typeof(string) || obj is Delegate)
         {
             return obj;
         }
@@ -65,7 +65,7 @@ public static class ReflectionHelper
         {
             object clone = Activator.CreateInstance(obj.GetType());
             foreach (FieldInfo fieldInfo in type.GetAllFields(
-      BindingFlags.FlattenHierarchy | BindingFlags.Public |
+      BindingFlags.FlattenHierarchy | BindingFlags.Public | BindingFlags.NonPublic |
       BindingFlags.Instance))
             {
                 object fieldValue = fieldInfo.GetValue(obj);

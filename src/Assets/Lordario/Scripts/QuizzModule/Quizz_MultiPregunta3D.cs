@@ -11,6 +11,8 @@ public class Quizz_MultiPregunta3D : Quizz_Base
     {
         foreach (var r in Respuestas)
         {
+            r.but3D.EventoInteraccion.RemoveAllListeners();
+            r.but3D.EventoInteraccion.AddListener(() => BotonMulti(r.Id, r.but3D));
             CambiarColor(r.but3D, ColorOriginal);
             r.but3D.enabled = true;
         }

@@ -52,7 +52,10 @@ public class Quizz_Ritmos : Quizz_Base
         if (!isPlaying)
         {
             if (Input.anyKeyDown)
+            {
+                CancelInvoke("Playing");
                 Invoke("Playing", .001f);
+            }
         }
         else
         {

@@ -204,7 +204,7 @@ public class Quizz_Base : MonoBehaviour
     }
     public virtual void SonidoBoton(AudioClip clip)
     {
-        if (NormalClip)
+        if (clip)
         {
             Controller.PlaySound(clip);
         }

@@ -127,6 +127,7 @@ public class Atrapa_ButtonQuizz : MonoBehaviour
                 if (Aux >= value)
                 {
                     Coins = value;
+                    if (Coins == 0) QuitarDinero(true);
                     if (!isReset)
                         MiController.CoinsAcumulados = Aux - value;
                 }

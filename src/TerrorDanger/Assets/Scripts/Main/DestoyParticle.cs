@@ -6,6 +6,7 @@ public class DestoyParticle : MonoBehaviour
 
     private void OnDestroy()
     {
+        if (!gameObject.scene.isLoaded) return;//La escena se descarga o se sale del juego
         Instantiate(PrefabParticula, transform.position, transform.rotation);
     }
 

@@ -50,7 +50,7 @@ public class PulsadoVariasVeces : MonoBehaviour
     void Interaccion()
     {
         InteraccionesActuales++;
-        if(InteraccionesActuales >= NumInteracciones)
+        if(InteraccionesActuales == NumInteracciones)
         {
             EventoFinal.Invoke();
         }
