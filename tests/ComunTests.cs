@@ -288,6 +288,8 @@ public class ComunTests : Prueba
         clon.AddListener(() => n += 10);
         evento.Invoke();
         Assert.Equal(1, n);
+        clon.Invoke(); // el clon lleva el listener del original y el suyo
+        Assert.Equal(12, n);
         Assert.Throws<System.ArgumentNullException>(() => ((UnityEvent)null).Clone());
     }
 

@@ -319,6 +319,10 @@ public class MundoTests : Prueba
         for (int i = 0; i < 4; i++) Cosa(7, Item.ItemKind.Consumable);
         Host.Step();
         Assert.Equal(("x2", "x2", ""), (Pila(s[1]), Pila(s[2]), Pila(s[3])));
+        Cosa(2, Item.ItemKind.Weapon); // un arma que el WeaponManager no tiene: no se saca
+        Host.Step();
+        for (int i = 0; i < 2; i++) { Host.PressKey(KeyCode.Alpha5); Host.Step(); } // guarda la pistola; luego, sin hueco seleccionado
+        Assert.False(arma.activeSelf);
     }
 
     [Fact]
@@ -418,6 +422,9 @@ public class MundoTests : Prueba
         foreach (var o in objs) { o.AddComponent<Rigidbody>().isKinematic = true; o.AddComponent<ThrowObject>(); }
         objs[1].AddComponent<ObjetoClasificacion>().Tipo = 1;
         objs[0].AddComponent<ObjetoClasificacion>();
+        var suelto = Caja("Suelto", new Vector3(-5, 0.6f, 5), 0.5f, typeof(Rigidbody), typeof(ObjetoClasificacion)); // sin ThrowObject ni Outlinable
+        suelto.transform.parent = j.transform;
+        suelto.GetComponent<Rigidbody>().isKinematic = true;
         var (bien, mal, fin) = (Contar(j.EventoAcierto), Contar(j.EventoFallo), Contar(j.EventoFinal));
         Host.Step();
         Assert.Equal(Color.red, c0.GetComponent<EPOOutline.Outlinable>().OutlineParameters.Color);
@@ -428,6 +435,9 @@ public class MundoTests : Prueba
         Host.Step(15);
         Assert.Equal((1, 0), (bien[0], mal[0]));
         Assert.False(objs[0]);
+        suelto.transform.position = c0.transform.position;
+        Host.Step();
+        Assert.True(bien[0] == 2 && !suelto);
         var b = objs[1].transform;
         b.position = c0.transform.position;
         Host.Step();
@@ -438,7 +448,7 @@ public class MundoTests : Prueba
         j.SkipFallo = true;
         b.position = c0.transform.position;
         Host.Step(2);
-        Assert.Equal((1, 2, 1), (bien[0], mal[0], fin[0]));
+        Assert.Equal((2, 2, 1), (bien[0], mal[0], fin[0]));
         Assert.False(objs[1]);
     }
 
@@ -452,7 +462,7 @@ public class MundoTests : Prueba
         var t = Caja("Salida", new Vector3(0, 0, 10), 2, typeof(TriggerChangeScene)).GetComponent<TriggerChangeScene>();
         t.GetComponent<BoxCollider>().isTrigger = true;
         var fade = Escena.Objeto("Fade", t.transform, typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
-        (t.NextScene, t.AutoSetSpawn, t.PlayerSpawn, t.EndPanel) = (escena, spawn, spawn ? Punto(9, 9, 9) : null, Escena.Objeto("Fin"));
+        (t.NextScene, t.PlayerSpawn, t.EndPanel) = (escena, spawn ? Punto(9, 9, 9) : null, Escena.Objeto("Fin")); // AutoSetSpawn, con o sin PlayerSpawn
         t.EndPanel.SetActive(false);
         Host.Step();
         Assert.False(fps.enabled);

@@ -83,6 +83,7 @@ public class PreguntasJuegoTests : Prueba
         };
         q._Axis.Add(eje);
         q.ButtonCheck = Escena.Boton("Comprobar", q.transform);
+        q.AciertoClip = Escena.Clip(1);
         Host.Advance(1);
         Assert.Equal("60%", eje.TextoAxis.text);
         Assert.Equal(180, eje.Rula.localEulerAngles.z, 1);
@@ -97,7 +98,9 @@ public class PreguntasJuegoTests : Prueba
         Host.Step(10);
         Host.PointerUp(eje.negativeBoton.gameObject);
         Host.Click(q.ButtonCheck.gameObject);
-        Host.Step();
+        Host.PointerDown(eje.positiveBoton.gameObject); // mientras suena el acierto
+        Host.PointerUp(eje.positiveBoton.gameObject);
+        Host.Advance(1.1f);
         Acertada(q);
     }
 
@@ -185,7 +188,8 @@ public class PreguntasJuegoTests : Prueba
     public void DragDrop2D_CadaItemASuHolder()
     {
         var q = Plato<Quizz_DragDrop2D_Texto>();
-        var items = new GameObject[2]; var holders = new GameObject[2];
+        var items = new GameObject[3]; var holders = new GameObject[2];
+        items[2] = Hijo(q, "Item", new Vector3(200, 0, 0), typeof(RectTransform), typeof(Image), typeof(Quizz_DragItem));
         for (int t = 0; t < 2; t++)
         {
             items[t] = Hijo(q, "Item", new Vector3(100 * t, 0, 0), typeof(RectTransform), typeof(Image), typeof(Quizz_DragItem));
@@ -203,9 +207,12 @@ public class PreguntasJuegoTests : Prueba
         Host.Drag(items[1], holders[0]);
         Assert.Equal(new Vector3(100, 0, 0), items[1].transform.position);
         Fallada(q);
+        Host.Drag(items[2], holders[0]); // de su tipo, pero el holder ya está lleno
+        Host.Step();
+        Assert.Equal(("-100pts.", new Vector3(200, 0, 0)), (c.TxtPuntos.text, items[2].transform.position));
         Host.Drag(items[1], holders[1]);
         Host.Step();
-        Acertada(q);
+        Assert.Equal(("0pts.", false), (c.TxtPuntos.text, q.gameObject.activeSelf));
     }
 
     // Quizz_DragDrop: piezas (prefabs) en SpawnPoints y holders a la misma distancia de la cámara del jugador

@@ -123,6 +123,8 @@ public class PreguntasTests : Prueba
         for (int i = 0; i < 3; i++) p.Respuestas.Add(new Quizz_MultiPregunta3D.RespuestaConecta { but3D = b[i], Id = i < 2 ? 1 : 0 });
         p.RespuestaCorrecta = 1;
         Host.Advance(1);
+        p.gameObject.SetActive(false); // se oculta y se vuelve a mostrar
+        p.gameObject.SetActive(true);
 
         Clic(b[0]);
         Assert.False(b[0].enabled);
@@ -172,6 +174,8 @@ public class PreguntasTests : Prueba
         p.Respuestas.AddRange(new[] { R("Se aclara", 2), R("Se moja", 0), R("Se enjabona", 1) });
         var b = Botones(p, 3);
         p.FraseOrdenada = Escena.Texto("Frase", p.transform);
+        int bien = 0;
+        p.EventoAcierto.AddListener(() => bien++);
         Host.Advance(1);
 
         Clic(b[1]);
@@ -184,7 +188,7 @@ public class PreguntasTests : Prueba
         Clic(b[1], b[2], b[0]);
         Assert.Equal("1. Se moja\n 2. Se enjabona\n 3. Se aclara\n ", p.FraseOrdenada.text);
         Host.Advance(1);
-        Assert.Equal((1, 1), (Aciertos, Fallos));
+        Assert.Equal((1, 1, 4), (Aciertos, Fallos, bien));
         Assert.False(p.gameObject.activeSelf);
     }
 
@@ -232,6 +236,8 @@ public class PreguntasTests : Prueba
         var f = new[] { Carta(p, s, 1), Carta(p, s, 2) };
         p.BotonCheck = Escena.Boton("Comprobar", p.transform);
         Host.Advance(1);
+        p.gameObject.SetActive(false); // se oculta y se vuelve a mostrar
+        p.gameObject.SetActive(true);
         Assert.Same(s[0], f[1].RendererImagen.sprite);
 
         Clic(f[0].FlechaIzq);
@@ -267,6 +273,8 @@ public class PreguntasTests : Prueba
         var f = new[] { Carta3D(p, 1), Carta3D(p, 0) };
         p.BotonCheck = Boton3D("Comprobar", p.transform);
         Host.Advance(1);
+        p.gameObject.SetActive(false); // se oculta y se vuelve a mostrar
+        p.gameObject.SetActive(true);
         Assert.True(f[0].Objects[0].activeSelf && !f[0].Objects[1].activeSelf);
 
         Clic(f[0].FlechaIzq, f[1].FlechaIzq);
