@@ -106,7 +106,7 @@ public class Quizz_Rulas : Quizz_Base
     {
         while (true)
         {
-            float per = CaluclatePer(axis);
+            float per = CalculatePer(axis);
             Debug.Log($"per: {per} --> {per + dir}");
 
             if (axis._Velocidad.x > 0)
@@ -137,8 +137,8 @@ public class Quizz_Rulas : Quizz_Base
             else
                 result = a.TextoAxis.text;
 
-            float.TryParse(result, out float ff);
-            if (Mathf.Abs(a.Respuesta - ff) >= MargenError)
+            float.TryParse(result, out float valor);
+            if (Mathf.Abs(a.Respuesta - valor) >= MargenError)
                 Correct = false;
         }
 
@@ -239,14 +239,14 @@ public class Quizz_Rulas : Quizz_Base
         {
             var ax = _Axis[i];
             ax._recorridoActual = Vector2.Distance(_Axis[i].positivePunto.localPosition, _Axis[i].negativePunto.localPosition);
-            CaluclatePer(ax);
+            CalculatePer(ax);
 
 
             _Axis[i] = ax;
         }
     }
 
-    float CaluclatePer(AxisRulas ax)
+    float CalculatePer(AxisRulas ax)
     {
         if (ax._Velocidad.x > 0)
         {

@@ -11,7 +11,7 @@ public class Quizz_OrdenaFrase : Quizz_Base
     List<Button> Botones = new();
     public TextMeshProUGUI FraseOrdenada;
     List<TextMeshProUGUI> Textos = new();
-    int i; //Variable que sumara cada vez que se ingrese una respuesta para llevar registro de el numero de respuesta donde esta el usuario
+    int NumRespuesta; //Variable que sumara cada vez que se ingrese una respuesta para llevar registro de el numero de respuesta donde esta el usuario
 
     int IdActual;
     Button ButActual;
@@ -21,11 +21,11 @@ public class Quizz_OrdenaFrase : Quizz_Base
         is3D = false;
         Botones.Clear();
         Textos.Clear();
-        var botonessss = gameObject.GetComponentsInChildren<UnityEngine.UI.Button>();
-        for (int i = 0; i < botonessss.Length; i++)
+        var botonesHijos = gameObject.GetComponentsInChildren<UnityEngine.UI.Button>();
+        for (int i = 0; i < botonesHijos.Length; i++)
         {
-            Botones.Add(botonessss[i]);
-            Textos.Add(botonessss[i].GetComponentInChildren<TextMeshProUGUI>());
+            Botones.Add(botonesHijos[i]);
+            Textos.Add(botonesHijos[i].GetComponentInChildren<TextMeshProUGUI>());
             Textos[i].text = Respuestas[i].Respuesta;
             Botones[i].onClick.RemoveAllListeners();
             Botones[i].onClick.AddListener(() => SonidoBoton(NormalClip));
@@ -41,27 +41,27 @@ public class Quizz_OrdenaFrase : Quizz_Base
             but.gameObject.transform.SetSiblingIndex(UnityEngine.Random.Range(0, Botones.Count));
             but.interactable = true;
         }
-        i = 0;
+        NumRespuesta = 0;
         FraseOrdenada.text = "";
         base.OnEnable();
     }
     void BotonOrdena(List<int> Id, Button Boton)
     {
-        bool nohay = false;
+        bool esSiguiente = false;
         foreach (int idr in Id)
         {
             if (idr == IdActual)
             {
-                nohay = true;
+                esSiguiente = true;
                 break;
             }
         }
-        if (nohay)
+        if (esSiguiente)
         {
-            i++;
+            NumRespuesta++;
             if (FraseOrdenada)
             {
-                FraseOrdenada.text += i + ". " + Boton.GetComponentInChildren<TextMeshProUGUI>().text + "\n ";
+                FraseOrdenada.text += NumRespuesta + ". " + Boton.GetComponentInChildren<TextMeshProUGUI>().text + "\n ";
             }
             Boton.interactable = false;
             ButActual = Boton;
@@ -75,7 +75,7 @@ public class Quizz_OrdenaFrase : Quizz_Base
             {
                 FraseOrdenada.text = "";
             }
-            i = 0;
+            NumRespuesta = 0;
             StartCoroutine(Fallo());
         }
     }
@@ -152,7 +152,7 @@ public class Quizz_OrdenaFrase : Quizz_Base
             CambiarColor(but, ColorOriginal);
             but.interactable = true;
         }
-        i = 0;
+        NumRespuesta = 0;
         FraseOrdenada.text = "";
         base.ResetPuzzle();
     }

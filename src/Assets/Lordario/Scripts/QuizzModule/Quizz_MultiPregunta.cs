@@ -31,26 +31,26 @@ public class Quizz_MultiPregunta : Quizz_Base
         Botones.Clear();
         Textos.Clear();
         is3D = false;
-        var botonessss = gameObject.GetComponentsInChildren<UnityEngine.UI.Button>();
-        for (int i = 0; i < botonessss.Length; i++)
+        var botonesHijos = gameObject.GetComponentsInChildren<UnityEngine.UI.Button>();
+        for (int i = 0; i < botonesHijos.Length; i++)
         {
-            Botones.Add(botonessss[i]);
-            Textos.Add(botonessss[i].GetComponentInChildren<TextMeshProUGUI>());
+            Botones.Add(botonesHijos[i]);
+            Textos.Add(botonesHijos[i].GetComponentInChildren<TextMeshProUGUI>());
             Textos[i].text = Respuestas[i].Respuesta;
             Botones[i].onClick.RemoveAllListeners();
             Botones[i].onClick.AddListener(() => SonidoBoton(NormalClip));
             int id = i;
             Botones[i].onClick.AddListener(() => BotonOrdena(Respuestas[id].Id, Botones[id]));
-            bool nohay = false;
+            bool esCorrecta = false;
             foreach (var idr in Respuestas[id].Id) //TREMENDAMENTE IMPORTANTEEEEEEEE
             {
                 if (idr == RespuestaCorrecta)
                 {
-                    nohay = true;
+                    esCorrecta = true;
                     break;
                 }
             }
-            if (!nohay)
+            if (!esCorrecta)
             {
                 BotonIncorrecto.Add(Botones[i]);
                 ExtendedFunctions.Shuffle(BotonIncorrecto);
@@ -63,16 +63,16 @@ public class Quizz_MultiPregunta : Quizz_Base
         Boton.interactable = false;
         ButActual = Boton;
         CambiarColor(ButActual, ColorSelected);
-        bool nohay = false;
+        bool esCorrecta = false;
         foreach (var idr in Id) //TREMENDAMENTE IMPORTANTEEEEEEEE
         {
             if (idr == RespuestaCorrecta)
             {
-                nohay = true;
+                esCorrecta = true;
                 break;
             }
         }
-        if (nohay)
+        if (esCorrecta)
         {
             StartCoroutine(Correcto(!RespuestasRestantes()));
         }
@@ -169,12 +169,12 @@ public class Quizz_MultiPregunta : Quizz_Base
     {
         foreach (UnityEngine.UI.Button but in Botones)
         {
-            bool est = false;
+            bool esCorrecta = false;
             foreach (int id in Respuestas[Botones.IndexOf(but)].Id)
             {
-                if (id == RespuestaCorrecta) { est = true; break; }
+                if (id == RespuestaCorrecta) { esCorrecta = true; break; }
             }
-            if (but.interactable && est)
+            if (but.interactable && esCorrecta)
             {
                 return true;
             }

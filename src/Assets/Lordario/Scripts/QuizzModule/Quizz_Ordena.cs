@@ -20,11 +20,11 @@ public class Quizz_Ordena : Quizz_Base
         is3D = false;
         Botones.Clear();
         Textos.Clear();
-        var botonessss = gameObject.GetComponentsInChildren<UnityEngine.UI.Button>();
-        for (int i = 0; i < botonessss.Length; i++)
+        var botonesHijos = gameObject.GetComponentsInChildren<UnityEngine.UI.Button>();
+        for (int i = 0; i < botonesHijos.Length; i++)
         {
-            Botones.Add(botonessss[i]);
-            Textos.Add(botonessss[i].GetComponentInChildren<TextMeshProUGUI>());
+            Botones.Add(botonesHijos[i]);
+            Textos.Add(botonesHijos[i].GetComponentInChildren<TextMeshProUGUI>());
             Textos[i].text = Respuestas[i].Respuesta;
             Botones[i].onClick.RemoveAllListeners();
             Botones[i].onClick.AddListener(() => SonidoBoton(NormalClip));
@@ -45,16 +45,16 @@ public class Quizz_Ordena : Quizz_Base
     }
     void BotonOrdena(List<int> Id, Button Boton)
     {
-        bool nohay = false;
+        bool esSiguiente = false;
         foreach (int idr in Id)
         {
             if (idr == IdActual)
             {
-                nohay = true;
+                esSiguiente = true;
                 break;
             }
         }
-        if (nohay)
+        if (esSiguiente)
         {
             if (FraseOrdenada)
             {
