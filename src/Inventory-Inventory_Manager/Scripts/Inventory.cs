@@ -156,15 +156,15 @@ public class Inventory : MonoBehaviour {
 
                 itemObject.SetActive(false);
 
-                slot[i].GetComponent<Slot>().UpdateSlot();
+                slot[i].UpdateSlot();
 
-                slot[i].GetComponent<Slot>().empty = false;
+                slot[i].empty = false;
 
                 if (item.type == Item.ItemKind.Weapon)
                 {
-                    if (FindObjectOfType<WeaponManager>() is WeaponManager CUWeaponM && CUWeaponM.ArmaActual ==null && CUWeaponM.ThrowObjActual==null)
+                    if (FindObjectOfType<WeaponManager>() is WeaponManager weaponManager && weaponManager.ArmaActual ==null && weaponManager.ThrowObjActual==null)
                     {
-                        CUWeaponM.ActivarArma(item.ID);
+                        weaponManager.ActivarArma(item.ID);
 
                         if (inventory.EsToolbar)
                         {

@@ -118,22 +118,22 @@ public class Comodines : MonoBehaviour
                 }
                 break;
             case "Quizz_MultiPregunta":
-                Quizz_MultiPregunta Actual1 = Controller.PreguntaActual.GetComponent<Quizz_MultiPregunta>();
+                Quizz_MultiPregunta ActualMulti = Controller.PreguntaActual.GetComponent<Quizz_MultiPregunta>();
 
-                foreach (var item in Actual1.BotonIncorrecto)
+                foreach (var item in ActualMulti.BotonIncorrecto)
                 {
                     if (i > 0)
                     {
                         item.interactable = false;
-                        Actual1.CambiarColor(item, Actual1.ColorSelected);
+                        ActualMulti.CambiarColor(item, ActualMulti.ColorSelected);
                         i--;
                     }
                 }
                 break;
             case "Quizz_AtrapaUnivercoins":
-                Quizz_AtrapaUnivercoins Actual2 = Controller.PreguntaActual.GetComponent<Quizz_AtrapaUnivercoins>();
+                Quizz_AtrapaUnivercoins ActualAtrapa = Controller.PreguntaActual.GetComponent<Quizz_AtrapaUnivercoins>();
 
-                foreach (var item in Actual2.RespuestasIncorrectas)
+                foreach (var item in ActualAtrapa.RespuestasIncorrectas)
                 {
                     if (i > 0)
                     {

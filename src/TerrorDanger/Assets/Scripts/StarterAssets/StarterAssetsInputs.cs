@@ -147,14 +147,14 @@ namespace StarterAssets
 			throws = newThrowState;
 		}
 
-		public void PauseInput(bool newUseState)
+		public void PauseInput(bool newPauseState)
 		{
-			pause = newUseState;
+			pause = newPauseState;
 		}
 
-		public void InfoInput(bool newSprintState)
+		public void InfoInput(bool newInfoState)
 		{
-			info = newSprintState;
+			info = newInfoState;
 		}
 
 		public void JumpInput(bool newJumpState)
@@ -172,9 +172,9 @@ namespace StarterAssets
 			crouch = newCrouchState;
 		}
 
-		public void SwitchInput(Vector2 newMoveDirection)
+		public void SwitchInput(Vector2 newSwitchDirection)
 		{
-			switche = newMoveDirection;
+			switche = newSwitchDirection;
 		}
 	}
 }
