@@ -170,7 +170,7 @@ public class ThrowObject : MonoBehaviour
                         if (FPS)
                         {
                             //Arrojar el objeto y liberar al jugador de la exclusividad que tenía al poder girar esos objetos:
-                            if (FPS) { FPS.PuedeGirar(true); }
+                            FPS.PuedeGirar(true);
                             RB.constraints = RigidbodyConstraints.None;
                             RB.useGravity = true;
                             transform.parent = null;

@@ -66,14 +66,14 @@ public class Vehicle : MonoBehaviour
                     if (EsConversacion)
                     {
 
-                        FPS.transform.rotation = Quaternion.Slerp(FPS.transform.rotation, Quaternion.LookRotation(LookAtPoint.transform.position - FPS.transform.position), Time.deltaTime * VelocidadTransicion);
+                        FPS.transform.rotation = Quaternion.Slerp(FPS.transform.rotation, Quaternion.LookRotation(LookAtPoint.position - FPS.transform.position), Time.deltaTime * VelocidadTransicion);
 
                         Vector3 Rot = FPS.transform.eulerAngles;
                         Rot.x = 0;
                         Rot.z = 0;
                         FPS.transform.eulerAngles = Rot;
 
-                        Cam.transform.localRotation = Quaternion.Slerp(Cam.transform.rotation, Quaternion.LookRotation(LookAtPoint.transform.position - Cam.transform.position), Time.deltaTime * VelocidadTransicion);
+                        Cam.transform.localRotation = Quaternion.Slerp(Cam.transform.rotation, Quaternion.LookRotation(LookAtPoint.position - Cam.transform.position), Time.deltaTime * VelocidadTransicion);
 
                         Rot = Cam.transform.localEulerAngles;
                         Rot.y = 0;

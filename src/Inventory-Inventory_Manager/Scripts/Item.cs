@@ -49,8 +49,7 @@ public class Item : MonoBehaviour {
 
             case ItemKind.Prop:
 
-                GameObject prop = this.gameObject;
-                prop = Instantiate(prop, Camera.main.transform.position + (Camera.main.transform.forward) * 1.5f, Camera.main.transform.rotation);
+                GameObject prop = Instantiate(gameObject, Camera.main.transform.position + (Camera.main.transform.forward) * 1.5f, Camera.main.transform.rotation);
                 prop.SetActive(true);
 
                 Rigidbody RB;

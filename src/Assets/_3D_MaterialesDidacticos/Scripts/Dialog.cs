@@ -357,8 +357,7 @@ public class Dialog : MonoBehaviour
     }
     void PlayClip()
     {
-        AudioClip nextClip = null;
-        nextClip = ListPTO[FraseActual].NpcClip;
+        AudioClip nextClip = ListPTO[FraseActual].NpcClip;
 
         if (nextClip != null)
         {

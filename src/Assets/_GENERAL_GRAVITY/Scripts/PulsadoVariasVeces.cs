@@ -77,6 +77,7 @@ public class PulsadoVariasVeces : MonoBehaviour
                     return false;
 
                 }
+                else
                 {
                     FPS.gameObject.layer = 6;
                     return false;

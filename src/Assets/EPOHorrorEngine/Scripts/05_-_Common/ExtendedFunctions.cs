@@ -396,11 +396,11 @@ public static class ExtendedFunctions
 
     public static bool GetBool(this PlayerPrefs playerPrefs, string key)
     {
-        return PlayerPrefs.GetInt(key) == 1 ? true : false;
+        return PlayerPrefs.GetInt(key) == 1;
     }
     public static void SetBool(this PlayerPrefs playerPrefs, string key, bool state)
     {
-        PlayerPrefs.SetInt(key, state == true ? 1 : 0);
+        PlayerPrefs.SetInt(key, state ? 1 : 0);
     }
     #endregion
 }

@@ -21,7 +21,7 @@ public class UpdateText : MonoBehaviour
 
         string texto = myText1 + cantidadMonedas.text + myText2;
 
-        texto = texto.Replace("pts.", "").ToString();
+        texto = texto.Replace("pts.", "");
         thisText.text = texto;
         print(texto);
     }
