@@ -7,7 +7,7 @@ using Xunit;
 
 public class ConcursoTests : Prueba
 {
-    // Job 1: el controlador solo, automatico y en orden aleatorio, con preguntas que no necesitan Concurso
+    // El controlador solo, automatico y en orden aleatorio, con preguntas que no necesitan Concurso
     [Fact]
     public void ControladorSoloAutomatico()
     {
@@ -51,7 +51,7 @@ public class ConcursoTests : Prueba
         Assert.Equal(("Aciertos: 1", "Fallos: 2"), (qc.TxtAciertos.text, qc.TxtFallos.text));
     }
 
-    // Job 2: el concurso elige cada pregunta, suma los puntos, dispara las animaciones y decide el final
+    // El concurso elige cada pregunta, suma los puntos, dispara las animaciones y decide el final
     [Fact]
     public void ConcursoConPreguntas()
     {
@@ -67,7 +67,7 @@ public class ConcursoTests : Prueba
         Assert.False(c.gameObject.activeSelf);
     }
 
-    // Job 2: con PuntosRival el fallo suma al rival y gana quien tenga mas puntos
+    // Con PuntosRival el fallo suma al rival y gana quien tenga mas puntos
     [Fact]
     public void FinalConRival()
     {
@@ -84,7 +84,7 @@ public class ConcursoTests : Prueba
         return c.IconosVida;
     }
 
-    // Job 3: cada fallo quita una vida (tambien el de la ultima pregunta); sin vidas, FinalMalo y el concurso se acaba
+    // Cada fallo quita una vida (tambien el de la ultima pregunta); sin vidas, FinalMalo y el concurso se acaba
     [Theory]
     [InlineData(2)]
     [InlineData(3)]
@@ -100,7 +100,7 @@ public class ConcursoTests : Prueba
         Assert.Equal(("Malo", 0, false), (Jugar(c, false, true, false), c.Vidas, c.gameObject.activeSelf));
     }
 
-    // Job 3: con una Ruleta en escena fallar no quita vida; LanzarVida pasa las vidas al siguiente concurso
+    // Con una Ruleta en escena fallar no quita vida; LanzarVida pasa las vidas al siguiente concurso
     [Fact]
     public void VidasConRuletaYLanzarVida()
     {
@@ -118,7 +118,7 @@ public class ConcursoTests : Prueba
         Assert.Equal(new[] { true, false, false }, iconos2.Select(i => i.activeSelf));
     }
 
-    // Job 4: el tiempo de cada pregunta cuenta hacia atras solo mientras se puede contestar y a 0 la falla
+    // El tiempo de cada pregunta cuenta hacia atras solo mientras se puede contestar y a 0 la falla
     [Fact]
     public void TiempoPorPregunta()
     {
@@ -144,7 +144,7 @@ public class ConcursoTests : Prueba
         Assert.Equal(1, c.Controller.GetAciertos());
     }
 
-    // Job 4: TiempoGeneral, un tiempo para todas (contestando ya en su primer segundo); FinalBueno solo con MinAciertos (acabe el tiempo o las preguntas)
+    // TiempoGeneral, un tiempo para todas (contestando ya en su primer segundo); FinalBueno solo con MinAciertos (acabe el tiempo o las preguntas)
     [Theory]
     [InlineData(2, 2, "Bueno")]
     [InlineData(4, 3, "Malo")]
@@ -157,7 +157,7 @@ public class ConcursoTests : Prueba
         Assert.Equal(preguntas > 2, c.TxtTiempo.text == "0");
     }
 
-    // Job 4: el tiempo general se acaba tras contestar, en la animacion del acierto (sin pregunta actual) o comprobando: llega el final
+    // El tiempo general se acaba tras contestar, en la animacion del acierto (sin pregunta actual) o comprobando: llega el final
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -173,7 +173,7 @@ public class ConcursoTests : Prueba
         Assert.Equal(("Bueno", false), (Jugar(c), p2.gameObject.activeSelf));
     }
 
-    // Job 4 en InputText, Preguntas3D y Rulas: el tiempo corre y al acabarse falla la pregunta (sin excepciones) y quita vida
+    // En InputText, Preguntas3D y Rulas el tiempo corre y al acabarse falla la pregunta (sin excepciones) y quita vida
     [Fact]
     public void TiempoEnOtrosTipos()
     {
@@ -189,7 +189,7 @@ public class ConcursoTests : Prueba
         Assert.Equal(("Bueno", 3, 1), (Jugar(c), c.Controller.GetFallos(), c.Vidas));
     }
 
-    // Job 5: Skip deja la pregunta sin contestar (vuelve luego) y trae la siguiente; con una sola no salta
+    // Skip deja la pregunta sin contestar (vuelve luego) y trae la siguiente; con una sola no salta
     [Fact]
     public void Skip()
     {
@@ -224,7 +224,7 @@ public class ConcursoTests : Prueba
     }
     static bool[] Activos(Comodines k) => new[] { k.BotonPista.interactable, k.BotonSalva.interactable, k.BotonTiempo.interactable };
 
-    // Job 6: pista quita dos incorrectas, tiempo +30 s, salvavidas acierta y pasa; botones solo mientras se puede
+    // Pista quita dos incorrectas, tiempo +30 s, salvavidas acierta y pasa; botones solo mientras se puede
     [Fact]
     public void ComodinesEnPreguntas()
     {
@@ -267,7 +267,7 @@ public class ConcursoTests : Prueba
         return q;
     }
 
-    // Jobs 6 y 7: en Atrapa la pista bloquea dos incorrectas, el tiempo da el comodin de coins y el salvavidas
+    // En Atrapa la pista bloquea dos incorrectas, el tiempo da el comodin de coins y el salvavidas
     // cambia la pregunta por la que PreguntaExtra guardo al principio
     [Fact]
     public void ComodinesEnAtrapaYPreguntaExtra()
@@ -309,7 +309,7 @@ public class ConcursoTests : Prueba
 
     static void Contestar(Concurso c, bool bien) { Host.Click(Boton(c.Controller.PreguntaActual, bien).gameObject); Host.Advance(0.5f); }
 
-    // Job 8: una bola por pregunta: azul, amarilla la actual, verde si acierta, roja si falla; FallarPreguntasRestantes
+    // Una bola por pregunta: azul, amarilla la actual, verde si acierta, roja si falla; FallarPreguntasRestantes
     [Fact]
     public void Rosco()
     {
@@ -334,7 +334,7 @@ public class ConcursoTests : Prueba
         Assert.Equal(new[] { verde, roja, roja, roja }, bolas.Select(b => b.sprite));
     }
 
-    // Job 9: aciertos llevan al LOBO por el tablero, fallos llenan los cinco circulos y luego mueven al CAZADOR
+    // Aciertos llevan al LOBO por el tablero, fallos llenan los cinco circulos y luego mueven al CAZADOR
     [Theory]
     [InlineData("FAAA", 3, "¡A SALVO!", "Bueno")]
     [InlineData("AFFFFF", 1, "¡CAZADO!", "Malo")]
@@ -355,7 +355,7 @@ public class ConcursoTests : Prueba
         Assert.False(c.gameObject.activeSelf);
     }
 
-    // Job 10: pantallas del final
+    // Pantallas del final
     [Fact]
     public void PantallasFinales()
     {
@@ -389,7 +389,7 @@ public class ConcursoTests : Prueba
         Assert.Equal(new[] { false, true }, fb.FeedPanels.Select(f => f.activeSelf));
     }
 
-    // Job 11: animaciones del presentador, la peana y el feedback
+    // Animaciones del presentador, la peana y el feedback
     [Fact]
     public void Animaciones()
     {
