@@ -77,7 +77,7 @@ namespace UnityEngine
         public bool activeInHierarchy => !destroyed && activoPropio
             && (transform.padre is null ? Host.raices.Contains(this) : transform.padre.gameObject.activeInHierarchy);
         public bool CompareTag(string t) => tag == t;
-        public SceneManagement.Scene scene => SceneManagement.SceneManager.EscenaActual();
+        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
 
         public void SetActive(bool value)
         {

@@ -125,8 +125,7 @@ namespace UnityEngine.SceneManagement
         static Scene activa;
         static Scene? pendiente;
         static bool descargando;
-        internal static Scene EscenaActual() { var e = activa; e.isLoaded = !descargando; return e; }
-        public static Scene GetActiveScene() => activa;
+        public static Scene GetActiveScene() { var e = activa; e.isLoaded = !descargando; return e; }
         public static void LoadScene(string sceneName) => pendiente = new Scene { name = sceneName, buildIndex = -1 };
         public static void LoadScene(int sceneBuildIndex) => pendiente = new Scene { name = "", buildIndex = sceneBuildIndex };
 
