@@ -196,7 +196,16 @@ public class ConcursoTests : Prueba
         var c = Escena.Concurso();
         c.UsarTiempo = c.UsarVidas = true; c.Tiempo = 30;
         c.SkipButton = Escena.Boton("Skip", c.transform);
-        var p = new[] { Pregunta(c), Pregunta(c), Pregunta(c) };
+        Quizz_Base[] p = { Pregunta(c), Pregunta(c), Pregunta(c) };
+        var c3d = Escena.Concurso();                    // otro plato de la escena, que se juega al final
+        c3d.SkipButton = Escena.Boton("Skip", c3d.transform);
+        var p3d = Escena.Pregunta<Quizz_Preguntas3D>(c3d);
+        p3d.RespCorrecta = 1;
+        for (int i = 0; i < 3; i++)
+            p3d.Botones.Add(Escena.Objeto("Cubo" + i, p3d.transform, typeof(MeshRenderer), typeof(BoxCollider), typeof(InteractObject)).GetComponent<InteractObject>());
+        var otra = Pregunta(c3d);
+        string final = null;
+        c3d.FinalBueno.AddListener(() => final = "Bueno");
         Quizz_Base Actual() { Host.Advance(0.5f); return p.Single(x => x.gameObject.activeSelf); }
         Host.Advance(1.5f);
         Assert.Equal(p[0], Actual());
@@ -213,6 +222,16 @@ public class ConcursoTests : Prueba
         Host.Click(c.SkipButton.gameObject);
         Assert.Equal(p[2], Actual());
         Assert.Single(c.Controller.Preguntas);
+
+        // Una Preguntas3D saltada vuelve con sus botones vivos: acertarla cuenta y el final es bueno
+        p = new Quizz_Base[] { p3d, otra };
+        Host.Click(c3d.SkipButton.gameObject);
+        Assert.Equal(otra, Actual());
+        Contestar(c3d, true);
+        Assert.Equal(p3d, Actual());
+        Host.Click(p3d.Botones[1].gameObject);
+        Host.Advance(3);
+        Assert.Equal((2, "Bueno"), (c3d.Controller.GetAciertos(), final));
     }
 
     static Comodines Comodines(Concurso c)

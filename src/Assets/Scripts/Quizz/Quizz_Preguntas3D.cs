@@ -19,9 +19,15 @@ public class Quizz_Preguntas3D : Quizz_Base
     /// </summary>
     protected override void OnEnable()
     {
-        //Activamos los botones y reseteamos los colores
+        //Activamos los botones, les asignamos sus funciones y reseteamos los colores
         foreach (var b in Botones)
         {
+            b.EventoInteraccion.AddListener(() => SonidoBoton(NormalClip));
+
+            if (Botones.IndexOf(b) == RespCorrecta)
+                b.EventoInteraccion.AddListener(() => BotonCorrecto(b));
+            else
+                b.EventoInteraccion.AddListener(() => BotonFallo(b));
             CambiarColor(b.GetComponent<Renderer>(), ColorOriginal);
             b.enabled = true;
         }
@@ -30,21 +36,13 @@ public class Quizz_Preguntas3D : Quizz_Base
     }
 
     /// <summary>
-    /// Asigno funciones de bottones correcto e incorrecto segun el indice
+    /// Marco los botones como botones 3D
     /// </summary>
     protected override void Awake()
     {
         if (!Configurado)
             foreach (var but in Botones)
-            {
-                but.EventoInteraccion.AddListener(() => SonidoBoton(NormalClip));
-
-                if (Botones.IndexOf(but) == RespCorrecta)
-                    but.EventoInteraccion.AddListener(() => BotonCorrecto(but));
-                else
-                    but.EventoInteraccion.AddListener(() => BotonFallo(but));
                 but.EsButton3D = true;
-            }
 
         base.Awake();
     }
