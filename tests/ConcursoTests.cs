@@ -25,8 +25,7 @@ public class ConcursoTests : Prueba
 
         var p3d = Escena.Pregunta<Quizz_Preguntas3D>(qc);
         p3d.ResetMode = false;
-        for (int i = 0; i < 2; i++)
-            p3d.Botones.Add(Escena.Objeto("Cubo" + i, p3d.transform, typeof(MeshRenderer), typeof(BoxCollider), typeof(InteractObject)).GetComponent<InteractObject>());
+        p3d.Botones.AddRange(Escena.Botones3D(p3d, 2));
         Escena.Pregunta<Quizz_Empty>(qc);
         var vistas = new List<Quizz_Base>();
         for (int f = 0; f < 200 && finales == 0; f++)
@@ -182,7 +181,7 @@ public class ConcursoTests : Prueba
         var t = Escena.Pregunta<Quizz_InputText>(c);
         t.TextoRespuesta = Escena.Objeto("Campo", t.transform).AddComponent<TMP_InputField>();
         var p3d = Escena.Pregunta<Quizz_Preguntas3D>(c);
-        p3d.Botones.Add(Escena.Objeto("Cubo", p3d.transform, typeof(MeshRenderer), typeof(BoxCollider), typeof(InteractObject)).GetComponent<InteractObject>());
+        p3d.Botones.AddRange(Escena.Botones3D(p3d, 1));
         var r = Escena.Pregunta<Quizz_Rulas>(c);
         r.ButtonCheck = Escena.Boton("OK", r.transform);
         foreach (var q in new Quizz_Base[] { t, p3d, r }) q.ResetMode = false;
@@ -201,8 +200,7 @@ public class ConcursoTests : Prueba
         c3d.SkipButton = Escena.Boton("Skip", c3d.transform);
         var p3d = Escena.Pregunta<Quizz_Preguntas3D>(c3d);
         p3d.RespCorrecta = 1;
-        for (int i = 0; i < 3; i++)
-            p3d.Botones.Add(Escena.Objeto("Cubo" + i, p3d.transform, typeof(MeshRenderer), typeof(BoxCollider), typeof(InteractObject)).GetComponent<InteractObject>());
+        p3d.Botones.AddRange(Escena.Botones3D(p3d, 3));
         var otra = Pregunta(c3d);
         string final = null;
         c3d.FinalBueno.AddListener(() => final = "Bueno");

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using StarterAssets;
 using TMPro;
 using UnityEngine;
@@ -39,6 +40,11 @@ public static class Escena
         Texto("Texto", go.transform, texto);
         return b;
     }
+
+    /// <summary>Un botón 3D: un objeto con collider y renderer que se pulsa por InteractObject.</summary>
+    public static InteractObject Boton3D(string nombre, Transform padre)
+        => Objeto(nombre, padre, typeof(BoxCollider), typeof(MeshRenderer)).AddComponent<InteractObject>();
+    public static InteractObject[] Botones3D(Component q, int n) => Enumerable.Range(0, n).Select(i => Boton3D("B" + i, q.transform)).ToArray();
 
     public static AudioClip Clip(float segundos) => AudioClip.Create("clip", (int)(segundos * 1000), 1, 1000, false);
 

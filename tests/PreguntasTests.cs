@@ -19,9 +19,6 @@ public class PreguntasTests : Prueba
         var panel = Escena.Objeto("Respuestas", q.transform, typeof(RectTransform)).transform;
         return Enumerable.Range(0, n).Select(i => Escena.Boton("", panel)).ToArray();
     }
-    static InteractObject Boton3D(string nombre, Transform padre)
-        => Escena.Objeto(nombre, padre, typeof(BoxCollider), typeof(MeshRenderer)).AddComponent<InteractObject>();
-    static InteractObject[] Botones3D(Component q, int n) => Enumerable.Range(0, n).Select(i => Boton3D("B" + i, q.transform)).ToArray();
     static Quizz_Base.RespuestaID<string> R(string t, params int[] id) => new() { Respuesta = t, Id = id.ToList() };
     static string Texto(Button b) => b.GetComponentInChildren<TextMeshProUGUI>().text;
     static Color ColorDe(Component b) => b.GetComponent<Renderer>().material.color;
@@ -68,7 +65,7 @@ public class PreguntasTests : Prueba
     {
         var fps = Escena.Jugador(); // la pregunta lo desactiva: el cursor queda libre para hacer clic
         var p = Escena.Pregunta<Quizz_Preguntas3D>(c);
-        var b = Botones3D(p, 3);
+        var b = Escena.Botones3D(p, 3);
         p.Botones.AddRange(b);
         p.RespCorrecta = 2;
         p.FalloClip = Escena.Clip(1);
@@ -119,7 +116,7 @@ public class PreguntasTests : Prueba
     public void MultiPregunta3D_TodasLasCorrectas_FalloSeReseteaAlSegundo()
     {
         var p = Escena.Pregunta<Quizz_MultiPregunta3D>(c);
-        var b = Botones3D(p, 3);
+        var b = Escena.Botones3D(p, 3);
         for (int i = 0; i < 3; i++) p.Respuestas.Add(new Quizz_MultiPregunta3D.RespuestaConecta { but3D = b[i], Id = i < 2 ? 1 : 0 });
         p.RespuestaCorrecta = 1;
         Host.Advance(1);
@@ -259,8 +256,8 @@ public class PreguntasTests : Prueba
     {
         var go = Escena.Objeto("Carta", q.transform);
         var f = go.AddComponent<Flechas_ButtonQuizz3D>();
-        f.FlechaIzq = Boton3D("<", go.transform);
-        f.FlechaDrc = Boton3D(">", go.transform);
+        f.FlechaIzq = Escena.Boton3D("<", go.transform);
+        f.FlechaDrc = Escena.Boton3D(">", go.transform);
         for (int i = 0; i < 3; i++) f.Objects.Add(Escena.Objeto("Objeto" + i, go.transform));
         f.ObjectCorrecto = correcto;
         return f;
@@ -271,7 +268,7 @@ public class PreguntasTests : Prueba
     {
         var p = Escena.Pregunta<Quizz_Flechas3D>(c);
         var f = new[] { Carta3D(p, 1), Carta3D(p, 0) };
-        p.BotonCheck = Boton3D("Comprobar", p.transform);
+        p.BotonCheck = Escena.Boton3D("Comprobar", p.transform);
         Host.Advance(1);
         p.gameObject.SetActive(false); // se oculta y se vuelve a mostrar
         p.gameObject.SetActive(true);
